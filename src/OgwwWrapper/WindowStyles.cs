@@ -1,0 +1,46 @@
+namespace OgwwWrapper
+{
+  /// <summary>
+  /// Many names share a value: MAXIMIZEBOX and TABSTOP, MINIMIZEBOX and GROUP, and the aliases.
+  /// Enum.ToString may print either name, and the meaning depends on whether the window is
+  /// top-level or a child.
+  /// </summary>
+  public enum WindowStyles : uint
+  {
+    WS_OVERLAPPED = 0x00000000,
+    WS_TILED = 0x00000000,
+    WS_MAXIMIZEBOX = 0x00010000,
+    WS_TABSTOP = 0x00010000,
+    WS_TABSTOP_COMBINED = 0x00000000,
+    WS_GROUP = 0x00020000,
+    WS_GROUP_CONTINUED = 0x00000000,
+    WS_MINIMIZEBOX = 0x00020000,
+    WS_THICKFRAME = 0x00040000,
+    WS_SIZEBOX = 0x00040000,
+    WS_SYSMENU = 0x00080000,
+    WS_CAPTION = 0x00C00000,
+    /// <summary>
+    /// 0x00CF0000 combines CAPTION, SYSMENU, THICKFRAME, MINIMIZEBOX and MAXIMIZEBOX.
+    /// </summary>
+    WS_OVERLAPPEDWINDOW = 0x00CF0000,
+    WS_TILEDWINDOW = 0x00CF0000,
+    WS_HSCROLL = 0x00100000,
+    WS_VSCROLL = 0x00200000,
+    WS_DLGFRAME = 0x00400000,
+    WS_BORDER = 0x00800000,
+    WS_MAXIMIZE = 0x01000000,
+    WS_CLIPCHILDREN = 0x02000000,
+    WS_CLIPSIBLINGS = 0x04000000,
+    WS_DISABLED = 0x08000000,
+    WS_VISIBLE = 0x10000000,
+    WS_ICONIC = 0x20000000,
+    WS_MINIMIZE = 0x20000000,
+    WS_CHILD = 0x40000000,
+    WS_CHILDWINDOW = 0x40000000,
+    WS_POPUP = 0x80000000,
+    /// <summary>
+    /// Combines POPUP, BORDER and SYSMENU.
+    /// </summary>
+    WS_POPUPWINDOW = 0x80880000,
+  }
+}
