@@ -6,13 +6,13 @@ namespace OgwwWrapper {
  /// Wraps the native editor control. The pointer and the ownership flag come from Wnd.
  /// </summary>
  public class Edit : Wnd {
-  [DllImport("ogww32.dll", EntryPoint = "CPixelEdit_ConstructIconEditor", CallingConvention = CallingConvention.Cdecl)]
+  [DllImport("ogww32.dll", EntryPoint = "CEdit_CheckType", CallingConvention = CallingConvention.Cdecl)]
   private static extern Boolean CEdit_CheckType(IntPtr pEditImp);
-  [DllImport("ogww32.dll", EntryPoint = "CPixelEdit_ConstructIconEditor", CallingConvention = CallingConvention.Cdecl)]
+  [DllImport("ogww32.dll", EntryPoint = "CEdit_Construct", CallingConvention = CallingConvention.Cdecl)]
   private static extern IntPtr CEdit_Construct(IntPtr hWndParent, uint uiEditID, POINT ptInitialPosition, SIZE sizeInitialSize);
-  [DllImport("ogww32.dll", EntryPoint = "CPixelEdit_ConstructIconEditor", CallingConvention = CallingConvention.Cdecl)]
+  [DllImport("ogww32.dll", EntryPoint = "CEdit_Destruct", CallingConvention = CallingConvention.Cdecl)]
   private static extern Boolean CEdit_Destruct(IntPtr pEditImp);
-  [DllImport("ogww32.dll", EntryPoint = "CPixelEdit_ConstructIconEditor", CallingConvention = CallingConvention.Cdecl)]
+  [DllImport("ogww32.dll", EntryPoint = "CEdit_Show", CallingConvention = CallingConvention.Cdecl)]
   private static extern IntPtr CEdit_Show(IntPtr pEditImp);
 
   protected Edit() : base() {}

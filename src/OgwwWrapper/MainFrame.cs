@@ -206,14 +206,14 @@ namespace OgwwWrapper
             // ACCEL times the array length, so the native side can read them as a C array. For
             // example, 3 entries of 6 bytes each give an 18 byte block.
             IntPtr pTable = Marshal.AllocHGlobal(Marshal.SizeOf(typeof(ACCEL)) * (pAccel.Length));
-            IntPtr pTableCursor = new IntPtr(pTable.ToInt32());
+            IntPtr pTableCursor = new IntPtr(pTable.ToInt64());
             for (Int32 i = 0; i < pAccel.Length; i++)
             {
                 // Each entry is copied into the block at the cursor position. The cursor then
                 // moves forward by exactly one marshalled ACCEL size, so entry i lands at offset i
                 // times that size.
                 Marshal.StructureToPtr(pAccel[i], pTableCursor, true);
-                pTableCursor = new IntPtr(pTableCursor.ToInt32() + Marshal.SizeOf(typeof(ACCEL)));
+                pTableCursor = new IntPtr(pTableCursor.ToInt64() + Marshal.SizeOf(typeof(ACCEL)));
             }
 
             // The count passed to native code is the array length, not the cAccel argument, so the

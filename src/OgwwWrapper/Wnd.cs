@@ -383,9 +383,9 @@ namespace OgwwWrapper
 					"Wnd::RegisterWindowProcPrependet() Member '_pGenericWindowImp' must " +
 					"not be NULL!");
 
-			// Only the marshalled function pointer reaches native code; the caller must keep the
-			// delegate referenced for as long as it stays registered, or the GC can collect it
-			// while native code still calls it.
+			// Only the marshalled function pointer reaches native code; the wrapper keeps the
+			// delegate referenced, so the GC cannot collect it while native code still calls it.
+			_lpfnPrependetWndProc = lpfnPrependetWndProc;
 			CWnd_RegisterWindowProcPrependet(_pGenericWindowImp, lpfnPrependetWndProc);
 		}
 
@@ -500,6 +500,7 @@ namespace OgwwWrapper
 		/// </summary>
 		protected bool _bHoldsImpAsUnique = false;
 		protected IntPtr _pGenericWindowImp = IntPtr.Zero;
+		private Win32.WNDPROCCB _lpfnPrependetWndProc = null;
 
 
 		/// <summary>

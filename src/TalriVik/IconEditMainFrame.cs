@@ -1694,10 +1694,10 @@ namespace TalriVik
                             }
                         }
 
-                        String  sVersion   = OgwwSystemInfo.GetVersion();
+                        String  sVersion   = CSystemInfo.GetVersion();
                         // The OS version is formatted with at least two integer digits and one
                         // decimal, for example 6.1 becomes "06.1".
-                        String  sOsVersion = String.Format("{0:00.0}", OgwwSystemInfo.GetOsVersion());
+                        String  sOsVersion = String.Format("{0:00.0}", CSystemInfo.GetOsVersion());
 
                         String  sTitle     = CL10n._("MAINFRAME|About|Title",
                           "WelbeVan Icon Editor - version {0}", "About title", __FILE__);
