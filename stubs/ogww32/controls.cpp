@@ -120,8 +120,12 @@ struct Button : Wnd
 		if (!clickable()) refuse(verb, args, "a group box");
 		else if (!enabled()) refuse(verb, args, "disabled");
 		else if (verb == "click") click();
-		else if (!rUp) refuse(verb, args, "takes no right click");
-		else notifyParentPixel(this, NCF_RBUTTONUP, 0, 0);
+		else if (!ownerdraw) refuse(verb, args, "takes no right click");
+		else {
+			// Right-button-up state sensitivity: the click also checks the button.
+			if (rUp && radio()) setChecked(true);
+			notifyParentPixel(this, NCF_RBUTTONUP, 0, 0);
+		}
 		return true;
 	}
 	void describe(std::vector<std::string> &lines) override

@@ -13,6 +13,7 @@ struct Snapshot
 {
 	std::vector<uint8_t> xorBits, andBits, colors;
 	RECT sel;
+	bool withSel = false;              // the step changed the selection, so undo and redo restore it
 };
 struct UndoChain { std::deque<Snapshot> steps; };
 
@@ -43,13 +44,11 @@ static void restore(ICONIMAGEEX *img, const Snapshot &s)
 	std::copy(s.xorBits.begin(), s.xorBits.end(), img->iiXOR);
 	std::copy(s.andBits.begin(), s.andBits.end(), img->iiAND);
 	std::copy(s.colors.begin(), s.colors.end(), (uint8_t *)img->iiColors);
-	img->exSelection = s.sel;
+	if (s.withSel) img->exSelection = s.sel;
 }
-static bool same(const Snapshot &a, const Snapshot &b)
+static bool sameRect(const RECT &a, const RECT &b)
 {
-	return a.xorBits == b.xorBits && a.andBits == b.andBits && a.colors == b.colors &&
-		a.sel.left == b.sel.left && a.sel.top == b.sel.top && a.sel.right == b.sel.right &&
-		a.sel.bottom == b.sel.bottom;
+	return a.left == b.left && a.top == b.top && a.right == b.right && a.bottom == b.bottom;
 }
 
 static UndoChain &chain(void *&slot)
@@ -90,7 +89,11 @@ struct PixelEdit : Wnd
 	bool commit(Snapshot &&before)
 	{
 		continuable = false;
-		if (same(before, snap(img))) return false;
+		Snapshot now = snap(img);
+		before.withSel = !sameRect(before.sel, now.sel);
+		if (!before.withSel && before.xorBits == now.xorBits && before.andBits == now.andBits &&
+			before.colors == now.colors)
+			return false;
 		newStep(std::move(before));
 		return true;
 	}
@@ -99,7 +102,9 @@ struct PixelEdit : Wnd
 		continuable = false;
 		if (!img || !count(from)) return false;
 		auto &st = chain(from).steps;
-		push(to, snap(img));
+		Snapshot now = snap(img);
+		now.withSel = st.back().withSel;
+		push(to, std::move(now));
 		restore(img, st.back());
 		st.pop_back();
 		return true;
