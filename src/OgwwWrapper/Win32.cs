@@ -21,33 +21,33 @@ namespace OgwwWrapper
 
 		#region Constants
 
-		public const int FALSE = 0;
-		public const int TRUE = 1;
+		public const int FALSE = DEFINE.FALSE;
+		public const int TRUE = DEFINE.TRUE;
 
-		public const int IDOK = 1;
-		public const int IDYES = 6;
+		public const int IDOK = (int)MessageBoxFlags.IDOK;
+		public const int IDYES = (int)MessageBoxFlags.IDYES;
 
 		public const int MAX_PATH = 260;
 
-		public const uint MF_ENABLED = 0x00000000;
-		public const uint MF_GRAYED = 0x00000001;
-		public const uint MF_DISABLED = 0x00000002;
+		public const uint MF_ENABLED = (uint)MenuFunctionFlags.MF_ENABLED;
+		public const uint MF_GRAYED = (uint)MenuFunctionFlags.MF_GRAYED;
+		public const uint MF_DISABLED = (uint)MenuFunctionFlags.MF_DISABLED;
 
-		public const uint BS_PUSHBUTTON = 0x00000000;
-		public const uint BS_AUTORADIOBUTTON = 0x00000009;
+		public const uint BS_PUSHBUTTON = (uint)ButtonStyle.BS_PUSHBUTTON;
+		public const uint BS_AUTORADIOBUTTON = (uint)ButtonStyle.BS_AUTORADIOBUTTON;
 
-		public const uint WS_GROUP = 0x00020000;
+		public const uint WS_GROUP = (uint)WindowStyles.WS_GROUP;
 
 		public const uint CF_BITMAP = 2;
 		public const uint CF_DIB = 8;
 
-		public const uint TPM_LEFTALIGN = 0x0000;
-		public const uint TPM_TOPALIGN = 0x0000;
-		public const uint TPM_RIGHTBUTTON = 0x0002;
-		public const uint TPM_RETURNCMD = 0x0100;
+		public const uint TPM_LEFTALIGN = (uint)TrackPopupMenuFlags.TPM_LEFTALIGN;
+		public const uint TPM_TOPALIGN = (uint)TrackPopupMenuFlags.TPM_TOPALIGN;
+		public const uint TPM_RIGHTBUTTON = (uint)TrackPopupMenuFlags.TPM_RIGHTBUTTON;
+		public const uint TPM_RETURNCMD = (uint)TrackPopupMenuFlags.TPM_RETURNCMD;
 
-		public const byte FVIRTKEY = 0x01;
-		public const byte FCONTROL = 0x08;
+		public const byte FVIRTKEY = (byte)AcceleratorCharacteristics.FVIRTKEY;
+		public const byte FCONTROL = (byte)AcceleratorCharacteristics.FCONTROL;
 
 		/// <summary>
 		/// Tool bar button states (TBSTATE_*).

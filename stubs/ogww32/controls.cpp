@@ -81,16 +81,19 @@ struct Button : Wnd
 	{
 		if (type() == BS_GROUPBOX) return;
 		checked = c;
-		if (c && radio() && parent) {
+		if (c && radio() && parent)
+		{
 			auto &sib = parent->children;
 			size_t me = 0, first = 0;
 			while (me < sib.size() && sib[me] != this) me++;
 			for (size_t i = 0; i <= me && i < sib.size(); i++)
 				if (sib[i]->style & WS_GROUP) first = i;
-			for (size_t i = first; i < sib.size(); i++) {
+			for (size_t i = first; i < sib.size(); i++)
+			{
 				if (i > first && (sib[i]->style & WS_GROUP)) break;
 				Button *b = sib[i]->kind == Kind::Button ? static_cast<Button *>(sib[i]) : nullptr;
-				if (b && b != this && b->radio() && b->checked) {
+				if (b && b != this && b->radio() && b->checked)
+				{
 					b->checked = false;
 					invalidate(b->hWnd);
 				}
@@ -106,7 +109,8 @@ struct Button : Wnd
 	}
 	int32_t classProc(uint32_t uiMsg, uint32_t wParam, int32_t lParam) override
 	{
-		switch (uiMsg) {
+		switch (uiMsg)
+		{
 		case BM_GETCHECK: return checked ? BST_CHECKED : 0;
 		case BM_GETSTATE: return checked ? BST_CHECKED : 0;
 		case BM_SETCHECK: setChecked(wParam == BST_CHECKED); return 0;
@@ -121,7 +125,8 @@ struct Button : Wnd
 		else if (!enabled()) refuse(verb, args, "disabled");
 		else if (verb == "click") click();
 		else if (!ownerdraw) refuse(verb, args, "takes no right click");
-		else {
+		else
+		{
 			// Right-button-up state sensitivity: the click also checks the button.
 			if (rUp && radio()) setChecked(true);
 			notifyParentPixel(this, NCF_RBUTTONUP, 0, 0);
@@ -231,7 +236,8 @@ struct Edit : Wnd
 	int32_t classProc(uint32_t uiMsg, uint32_t wParam, int32_t lParam) override
 	{
 		int32_t len = (int32_t)text.size();
-		switch (uiMsg) {
+		switch (uiMsg)
+		{
 		case WM_CHAR:
 			if (wParam == 8 && selStart == selEnd && selStart > 0) selStart--;
 			text.erase(selStart, selEnd - selStart);
@@ -255,7 +261,8 @@ struct Edit : Wnd
 	bool input(const std::string &verb, const std::vector<std::string> &args) override
 	{
 		if (verb != "type") return false;
-		if (!enabled()) {
+		if (!enabled())
+		{
 			refuse(verb, args, "disabled");
 			return true;
 		}
@@ -263,7 +270,8 @@ struct Edit : Wnd
 		std::u16string typed = utf16(args.size() > 1 ? args[1] : "");
 		if (typed.empty()) typed = u"\b";            // nothing typed: the old text is deleted
 		sendMessage(h, EM_SETSEL, 0, -1);
-		for (char16_t c : typed) {
+		for (char16_t c : typed)
+		{
 			if (!wndFromHandle(h)) break;
 			uint32_t vk = (c >= 'a' && c <= 'z') ? c - 32 : c;
 			sendMessage(h, WM_KEYDOWN, vk, 1);
@@ -342,7 +350,8 @@ Wnd *createDialogControl(Wnd *dialog, uint16_t classId, uint32_t id, uint32_t st
 	Wnd *w = classId == 128 ? (Wnd *)new Button : classId == 129 ? (Wnd *)new Edit :
 		classId == 130 ? (Wnd *)new Static : nullptr;
 	if (!w) return nullptr;
-	if (!createWindow(w, dialog, id, style, text, rc)) {
+	if (!createWindow(w, dialog, id, style, text, rc))
+	{
 		delete w;
 		return nullptr;
 	}

@@ -32,7 +32,8 @@ struct Dialog : Wnd
 	int32_t classProc(uint32_t uiMsg, uint32_t wParam, int32_t lParam) override
 	{
 		if (uiMsg == WM_INITDIALOG) return 1;
-		if (uiMsg == WM_COMMAND && ((wParam & 0xFFFF) == IDOK || (wParam & 0xFFFF) == IDCANCEL)) {
+		if (uiMsg == WM_COMMAND && ((wParam & 0xFFFF) == IDOK || (wParam & 0xFFFF) == IDCANCEL))
+		{
 			result = wParam & 0xFFFF;
 			return 0;
 		}
@@ -41,7 +42,8 @@ struct Dialog : Wnd
 	void describe(std::vector<std::string> &lines) override
 	{
 		lines.push_back("dialog " + quoted(text));
-		for (Wnd *c : children) {
+		for (Wnd *c : children)
+		{
 			std::vector<std::string> sub;
 			c->describe(sub);
 			for (auto &l : sub) lines.push_back("  " + l);
@@ -104,7 +106,8 @@ OG_API int32_t CDialog_Run(void *p, BOOL bModal)
 	Wnd *outer = modalScope();
 	setModalScope(d);
 	std::string line;
-	while (!d->result && d->hWnd) {
+	while (!d->result && d->hWnd)
+	{
 		pumpMessages();
 		if (d->result) break;
 		if (!readInput(line) || handleLine(line, d) == LineResult::Close) d->result = IDCANCEL;
@@ -143,7 +146,8 @@ OG_API uint32_t GetDlgItemInt(HANDLE hDlg, int32_t nIDDlgItem, BOOL *lpTranslate
 	if (neg) i++;
 	size_t digits = i;
 	int64_t v = 0;
-	for (; i < n && s[i] >= '0' && s[i] <= '9'; i++) {
+	for (; i < n && s[i] >= '0' && s[i] <= '9'; i++)
+	{
 		v = v * 10 + (s[i] - '0');
 		if (v > 0xFFFFFFFFLL) return 0;
 	}

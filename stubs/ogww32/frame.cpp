@@ -10,7 +10,7 @@
 #include <cstdlib>
 #include <cstring>
 
-void postQuit();
+void postQuit(bool on = true);
 
 static const uint32_t TPM_RETURNCMD = 0x0100;
 
@@ -246,26 +246,30 @@ struct Frame : Wnd
 	int32_t classProc(uint32_t uiMsg, uint32_t wParam, int32_t lParam) override;
 };
 
-struct MenuBar : Object
+// A menu object handed to C#: a menu, the menu bar or a shortcut menu, each with its HMENU.
+struct MenuHolder : Object
 {
-	MenuBar() : Object(Kind::MenuBar) {}
-	Frame *frame = nullptr;
-	HANDLE hMenu = nullptr;
+	using Object::Object;
+	HANDLE hMenu = newMenu();
 };
 
-struct Menu : Object
+struct MenuBar : MenuHolder
 {
-	Menu() : Object(Kind::Menu) {}
-	HANDLE hMenu = nullptr;
+	MenuBar() : MenuHolder(Kind::MenuBar) {}
 };
 
-struct ShortcutMenu : Object
+struct ShortcutMenu : MenuHolder
 {
-	ShortcutMenu() : Object(Kind::ShortcutMenu) {}
+	ShortcutMenu() : MenuHolder(Kind::ShortcutMenu) {}
 	~ShortcutMenu() override { menuFree(hMenu); }
-	HANDLE hMenu = nullptr;
 	Object *receiver = nullptr;
 };
+
+static HANDLE hMenuOf(void *p, Kind k)
+{
+	MenuHolder *m = objectAs<MenuHolder>(p, k);
+	return m ? m->hMenu : nullptr;
+}
 
 Frame::~Frame()
 {
@@ -480,6 +484,7 @@ OG_API int32_t CMainFrame_Run(void *p, WNDPROCFN lpfnIdle)
 	Frame *f = frameOf(p);
 	if (!f || !f->hWnd)
 		return -1;
+	postQuit(false);   // a quit posted while no loop ran (a frame destroyed before) ends no new loop
 	std::string line;
 	bool eof = false;
 	while (pumpMessages() && f->hWnd && !eof)
@@ -547,8 +552,7 @@ OG_API void *CMainFrame_MenuBarCreateAndRegister(void *p)
 	if (!f || f->menuBar)
 		return nullptr;
 	f->menuBar = new MenuBar();
-	f->menuBar->frame = f;
-	f->menuBar->hMenu = f->hMenuBar = newMenu();
+	f->hMenuBar = f->menuBar->hMenu;
 	return f->menuBar;
 }
 OG_API void *CMainFrame_GetMenuBar(void *p)
@@ -721,128 +725,95 @@ OG_API HANDLE CMainFrame_PrepareMenuItemBitmapFromIcon(void *p, HANDLE hIcon, in
 
 OG_API void *CMenu_Construct(void *pFrame)
 {
-	if (!frameOf(pFrame))
-		return nullptr;
-	Menu *m = new Menu();
-	m->hMenu = newMenu();
-	return m;
+	return frameOf(pFrame) ? new MenuHolder(Kind::Menu) : nullptr;
 }
-static Menu *menuOf(void *p) { return objectAs<Menu>(p, Kind::Menu); }
-OG_API BOOL CMenu_CheckType(void *p) { return menuOf(p) != nullptr; }
+OG_API BOOL CMenu_CheckType(void *p) { return hMenuOf(p, Kind::Menu) != nullptr; }
 OG_API BOOL CMenu_DestructWeak(void *p)
 {
-	Menu *m = menuOf(p);
+	MenuHolder *m = objectAs<MenuHolder>(p, Kind::Menu);
 	delete m;
 	return m != nullptr;
 }
-OG_API HANDLE CMenu_GetHMenu(void *p) { return menuOf(p) ? menuOf(p)->hMenu : nullptr; }
+OG_API HANDLE CMenu_GetHMenu(void *p) { return hMenuOf(p, Kind::Menu); }
 OG_API BOOL CMenu_AppendMenuEntry(void *p, uint32_t id, const char16_t *text)
 {
-	return menuOf(p) && menuAppend(menuOf(p)->hMenu, id, text, nullptr, false);
+	return menuAppend(hMenuOf(p, Kind::Menu), id, text, nullptr, false);
 }
 OG_API BOOL CMenu_AppendMenuPopup(void *p, HANDLE hMenu, const char16_t *text)
 {
-	return menuOf(p) && hMenu != menuOf(p)->hMenu && menuAppend(menuOf(p)->hMenu, 0, text, hMenu, false);
+	return hMenu != hMenuOf(p, Kind::Menu) && menuAppend(hMenuOf(p, Kind::Menu), 0, text, hMenu, false);
 }
-OG_API BOOL CMenu_AppendMenuSeparator(void *p)
-{
-	return menuOf(p) && menuAppend(menuOf(p)->hMenu, 0, nullptr, nullptr, true);
-}
-OG_API BOOL CMenu_CheckMenuItem(void *p, uint32_t id, BOOL bChecked)
-{
-	return menuOf(p) && menuCheck(menuOf(p)->hMenu, id, bChecked);
-}
-OG_API int32_t CMenu_EnableMenuItem(void *p, uint32_t id, uint32_t flags)
-{
-	return menuOf(p) ? menuEnable(menuOf(p)->hMenu, id, flags) : -1;
-}
+OG_API BOOL CMenu_AppendMenuSeparator(void *p) { return menuAppend(hMenuOf(p, Kind::Menu), 0, nullptr, nullptr, true); }
+OG_API BOOL CMenu_CheckMenuItem(void *p, uint32_t id, BOOL bChecked) { return menuCheck(hMenuOf(p, Kind::Menu), id, bChecked); }
+OG_API int32_t CMenu_EnableMenuItem(void *p, uint32_t id, uint32_t flags) { return menuEnable(hMenuOf(p, Kind::Menu), id, flags); }
 OG_API BOOL CMenu_SetMenuItemIcon(void *p, uint32_t id, HANDLE hIcon, HANDLE hDisabledIcon)
 {
-	MenuItem *it = menuOf(p) ? menuItem(menuOf(p)->hMenu, id) : nullptr;
-	if (!it)
-		return false;
-	it->hIcon = hIcon;
-	it->hDisabledIcon = hDisabledIcon;
-	return true;
+	MenuItem *it = menuItem(hMenuOf(p, Kind::Menu), id);
+	if (it)
+		it->hIcon = hIcon, it->hDisabledIcon = hDisabledIcon;
+	return it != nullptr;
 }
 OG_API BOOL CMenu_SetMenuItemBitmaps(void *p, uint32_t id, HANDLE hUnchecked, HANDLE hChecked)
 {
-	MenuItem *it = menuOf(p) ? menuItem(menuOf(p)->hMenu, id) : nullptr;
-	if (!it)
-		return false;
-	it->hBmpUnchecked = hUnchecked;
-	it->hBmpChecked = hChecked;
-	return true;
+	MenuItem *it = menuItem(hMenuOf(p, Kind::Menu), id);
+	if (it)
+		it->hBmpUnchecked = hUnchecked, it->hBmpChecked = hChecked;
+	return it != nullptr;
 }
 OG_API BOOL CMenu_ModifyMenuEntryToOwnerdraw(void *p, uint32_t id)
 {
-	MenuItem *it = menuOf(p) ? menuItem(menuOf(p)->hMenu, id) : nullptr;
+	MenuItem *it = menuItem(hMenuOf(p, Kind::Menu), id);
 	if (it)
 		it->state |= MF_OWNERDRAW;
 	return it != nullptr;
 }
 
-static MenuBar *menuBarOf(void *p) { return objectAs<MenuBar>(p, Kind::MenuBar); }
-OG_API BOOL CMenuBar_CheckType(void *p) { return menuBarOf(p) != nullptr; }
-OG_API BOOL CMenuBar_DestructWeak(void *p) { return menuBarOf(p) != nullptr; }
-OG_API HANDLE CMenuBar_GetHMenuBar(void *p) { return menuBarOf(p) ? menuBarOf(p)->hMenu : nullptr; }
+OG_API BOOL CMenuBar_CheckType(void *p) { return hMenuOf(p, Kind::MenuBar) != nullptr; }
+OG_API BOOL CMenuBar_DestructWeak(void *p) { return hMenuOf(p, Kind::MenuBar) != nullptr; }
+OG_API HANDLE CMenuBar_GetHMenuBar(void *p) { return hMenuOf(p, Kind::MenuBar); }
 OG_API BOOL CMenuBar_AppendEntry(void *p, uint32_t id, const char16_t *text)
 {
-	return menuBarOf(p) && menuAppend(menuBarOf(p)->hMenu, id, text, nullptr, false);
+	return menuAppend(hMenuOf(p, Kind::MenuBar), id, text, nullptr, false);
 }
 OG_API BOOL CMenuBar_AppendMenu(void *p, HANDLE hMenu, const char16_t *text)
 {
-	return menuBarOf(p) && menuAppend(menuBarOf(p)->hMenu, 0, text, hMenu, false);
+	return menuAppend(hMenuOf(p, Kind::MenuBar), 0, text, hMenu, false);
 }
-OG_API int32_t CMenuBar_EnableMenuItem(void *p, uint32_t id, uint32_t flags)
-{
-	return menuBarOf(p) ? menuEnable(menuBarOf(p)->hMenu, id, flags) : -1;
-}
+OG_API int32_t CMenuBar_EnableMenuItem(void *p, uint32_t id, uint32_t flags) { return menuEnable(hMenuOf(p, Kind::MenuBar), id, flags); }
 
-static ShortcutMenu *shortcutOf(void *p) { return objectAs<ShortcutMenu>(p, Kind::ShortcutMenu); }
 OG_API void *CShortcutMenu_CreateShortcutMenu(void *pReceiver)
 {
 	Object *o = findObject(pReceiver);
 	if (!o || !isWindowKind(o->kind))
 		return nullptr;
 	ShortcutMenu *m = new ShortcutMenu();
-	m->hMenu = newMenu();
 	m->receiver = o;
 	return m;
 }
-OG_API BOOL CShortcutMenu_CheckType(void *p) { return shortcutOf(p) != nullptr; }
+OG_API BOOL CShortcutMenu_CheckType(void *p) { return hMenuOf(p, Kind::ShortcutMenu) != nullptr; }
 OG_API BOOL CShortcutMenu_Destruct(void *p)
 {
-	ShortcutMenu *m = shortcutOf(p);
+	ShortcutMenu *m = objectAs<ShortcutMenu>(p, Kind::ShortcutMenu);
 	delete m;
 	return m != nullptr;
 }
-OG_API HANDLE CShortcutMenu_GetHShortcutMenu(void *p) { return shortcutOf(p) ? shortcutOf(p)->hMenu : nullptr; }
+OG_API HANDLE CShortcutMenu_GetHShortcutMenu(void *p) { return hMenuOf(p, Kind::ShortcutMenu); }
 OG_API BOOL CShortcutMenu_AppendMenuEntry(void *p, uint32_t id, const char16_t *text)
 {
-	return shortcutOf(p) && menuAppend(shortcutOf(p)->hMenu, id, text, nullptr, false);
+	return menuAppend(hMenuOf(p, Kind::ShortcutMenu), id, text, nullptr, false);
 }
 OG_API BOOL CShortcutMenu_AppendMenuPopup(void *p, HANDLE hMenu, const char16_t *text)
 {
-	return shortcutOf(p) && menuAppend(shortcutOf(p)->hMenu, 0, text, hMenu, false);
+	return menuAppend(hMenuOf(p, Kind::ShortcutMenu), 0, text, hMenu, false);
 }
-OG_API BOOL CShortcutMenu_AppendMenuSeparator(void *p)
-{
-	return shortcutOf(p) && menuAppend(shortcutOf(p)->hMenu, 0, nullptr, nullptr, true);
-}
-OG_API BOOL CShortcutMenu_CheckMenuItem(void *p, uint32_t id, BOOL bChecked)
-{
-	return shortcutOf(p) && menuCheck(shortcutOf(p)->hMenu, id, bChecked);
-}
-OG_API int32_t CShortcutMenu_EnableMenuItem(void *p, uint32_t id, uint32_t flags)
-{
-	return shortcutOf(p) ? menuEnable(shortcutOf(p)->hMenu, id, flags) : -1;
-}
+OG_API BOOL CShortcutMenu_AppendMenuSeparator(void *p) { return menuAppend(hMenuOf(p, Kind::ShortcutMenu), 0, nullptr, nullptr, true); }
+OG_API BOOL CShortcutMenu_CheckMenuItem(void *p, uint32_t id, BOOL bChecked) { return menuCheck(hMenuOf(p, Kind::ShortcutMenu), id, bChecked); }
+OG_API int32_t CShortcutMenu_EnableMenuItem(void *p, uint32_t id, uint32_t flags) { return menuEnable(hMenuOf(p, Kind::ShortcutMenu), id, flags); }
 
 // Prints the menu and reads the chosen item ID (or `cancel`) from the next line.
 OG_API uint32_t CShortcutMenu_Track(void *p, uint32_t uiFlags, POINT pt)
 {
-	ShortcutMenu *m = shortcutOf(p);
+	ShortcutMenu *m = objectAs<ShortcutMenu>(p, Kind::ShortcutMenu);
 	if (!m)
 		return 0;
 	std::vector<std::string> lines;
