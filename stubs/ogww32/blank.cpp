@@ -93,10 +93,12 @@ OG_API HANDLE CBlank_Show(void *p)
 	return b->hWnd;
 }
 
+OG_API HANDLE GetDC(HANDLE hWnd);      // frame.cpp: a device context the pane can draw on
+
 OG_API void CBlank_EnableOpenGL(HANDLE hwnd, HANDLE *hDC, HANDLE *hRC, uint8_t colorBits, uint8_t depthBits)
 {
 	if (!wndFromHandle(hwnd) || !hDC || !hRC) return;
-	*hDC = gdiAdd(new GdiObj(GdiKind::DC));
+	*hDC = GetDC(hwnd);
 	*hRC = gdiAdd(new GLContext(colorBits, depthBits));
 }
 

@@ -249,7 +249,7 @@ bool pumpMessages()
 }
 
 bool quitPosted() { return g_quit; }
-void postQuit() { g_quit = true; }
+void postQuit(bool on) { g_quit = on; }
 
 static void collect(Wnd *scope, std::vector<Wnd *> &all)
 {
