@@ -1,12 +1,13 @@
 // STAND-IN, not the real library: the headless color picker of ogww32.dll (see core.h).
 // Written from the C# callers only; nothing is drawn, cells, colors and messages are real.
 #include "core.h"
+
+#include <utility>
 #include <algorithm>
 #include <cstdlib>
 
 enum : uint32_t { NCF_COLOR_DOUBLE_CLICKED = 515, MAX_COLORS = 256 };
 
-static uint32_t rgbOf(uint32_t cr) { return (cr & 0xFF) << 16 | (cr & 0xFF00) | (cr >> 16 & 0xFF); }
 
 struct ColorPicker : Wnd
 {
@@ -51,7 +52,7 @@ struct ColorPicker : Wnd
 			std::to_string(cells.cy) + " cells, active " + std::to_string(active));
 		std::string l = "  colors:";
 		for (uint32_t i = 0; i < cellCount(); i++)
-			l += " " + hex6(rgbOf(colors[i]));
+			l += " " + hex6(swapRB(colors[i]));
 		lines.push_back(l);
 	}
 };
@@ -91,10 +92,8 @@ OG_API uint32_t CColorPicker_SetActiveColorIndex(void *p, uint32_t index)
 {
 	ColorPicker *c = cp(p);
 	if (!c) return 0;
-	uint32_t old = c->active;
-	c->active = index;
 	invalidate(c->hWnd);
-	return old;
+	return std::exchange(c->active, index);
 }
 
 OG_API HANDLE CColorPicker_GetBackGroundBrush(void *p)
@@ -113,10 +112,8 @@ OG_API SIZE CColorPicker_SetCellCount(void *p, SIZE cells)
 {
 	ColorPicker *c = cp(p);
 	if (!c) return SIZE {0, 0};
-	SIZE old = c->cells;
-	c->cells = cells;
 	invalidate(c->hWnd);
-	return old;
+	return std::exchange(c->cells, cells);
 }
 
 OG_API uint32_t CColorPicker_GetColor(void *p, uint32_t index)
@@ -129,10 +126,8 @@ OG_API uint32_t CColorPicker_SetColor(void *p, uint32_t index, uint32_t cr)
 {
 	ColorPicker *c = cp(p);
 	if (!c || index >= MAX_COLORS) return 0;
-	uint32_t old = c->colors[index];
-	c->colors[index] = cr;
 	invalidate(c->hWnd);
-	return old;
+	return std::exchange(c->colors[index], cr);
 }
 
 OG_API uint32_t CColorPicker_GetFrameEdge(void *p)
@@ -145,9 +140,7 @@ OG_API uint32_t CColorPicker_SetFrameEdge(void *p, uint32_t edge)
 {
 	ColorPicker *c = cp(p);
 	if (!c) return 0;
-	uint32_t old = c->frameEdge;
-	c->frameEdge = edge;
-	return old;
+	return std::exchange(c->frameEdge, edge);
 }
 
 OG_API uint32_t CColorPicker_GetFrameFlags(void *p)
@@ -160,9 +153,7 @@ OG_API uint32_t CColorPicker_SetFrameFlags(void *p, uint32_t flags)
 {
 	ColorPicker *c = cp(p);
 	if (!c) return 0;
-	uint32_t old = c->frameFlags;
-	c->frameFlags = flags;
-	return old;
+	return std::exchange(c->frameFlags, flags);
 }
 
 OG_API BOOL CColorPicker_GetQuatraticCell(void *p)
@@ -175,7 +166,5 @@ OG_API BOOL CColorPicker_SetQuatraticCell(void *p, BOOL quadratic)
 {
 	ColorPicker *c = cp(p);
 	if (!c) return false;
-	BOOL old = c->quadratic;
-	c->quadratic = quadratic != 0;
-	return old;
+	return std::exchange(c->quadratic, quadratic != 0);
 }

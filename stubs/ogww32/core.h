@@ -206,6 +206,8 @@ char16_t *coString(const std::u16string &s);         // malloc'ed copy for a ret
 char *coString8(const std::string &s);
 void *lowAlloc(size_t n);                            // zeroed memory below 2 GiB (for lParam)
 std::string hex6(uint32_t rgb);                      // 0xRRGGBB as "RRGGBB"
+// A COLORREF (0x00BBGGRR) as 0x00RRGGBB and back: red and blue trade places.
+inline uint32_t swapRB(uint32_t c) { return (c & 0xFF) << 16 | (c & 0xFF00) | (c >> 16 & 0xFF); }
 std::string quoted(const std::u16string &s);         // "text" with \t, \n, \" escaped
 
 // ---------------------------------------------------------------------------------------------

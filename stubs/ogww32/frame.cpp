@@ -6,6 +6,7 @@
 #include <sys/utsname.h>
 #include <unistd.h>
 #include <algorithm>
+#include <utility>
 #include <cstdio>
 #include <cstdlib>
 #include <cstring>
@@ -650,9 +651,7 @@ OG_API HANDLE CMainFrame_SetAcceleratorTable(void *p, HANDLE hAccel)
 	Frame *f = frameOf(p);
 	if (!f)
 		return nullptr;
-	HANDLE old = f->hAccel;
-	f->hAccel = hAccel;
-	return old;
+	return std::exchange(f->hAccel, hAccel);
 }
 OG_API HANDLE CMainFrame_GetAcceleratorTable(void *p)
 {
@@ -707,8 +706,7 @@ OG_API HANDLE CMainFrame_PrepareMenuItemBitmapFromIcon(void *p, HANDLE hIcon, in
 	Picture *bmp = new Picture(GdiKind::Bitmap);
 	bmp->width = icon->width + 2 * nPadX;
 	bmp->height = icon->height + 2 * nPadY;
-	uint32_t clear = 0xFF000000 | ((crTransparent & 0xFF) << 16) | (crTransparent & 0xFF00) |
-		((crTransparent >> 16) & 0xFF);
+	uint32_t clear = 0xFF000000 | swapRB(crTransparent);
 	bmp->pixels.assign((size_t)bmp->width * bmp->height, clear);
 	for (int32_t y = 0; y < icon->height; y++)
 		for (int32_t x = 0; x < icon->width; x++)
@@ -1064,15 +1062,14 @@ OG_API char16_t *CWnd_CoFileSaveAsDialog(HANDLE hWnd, const char16_t *wszTitle, 
 
 OG_API uint32_t CWnd_ColorDialog(HANDLE hWnd, uint32_t crInitial)
 {
-	uint32_t rgb = ((crInitial & 0xFF) << 16) | (crInitial & 0xFF00) | ((crInitial >> 16) & 0xFF);
-	out("color dialog: #" + hex6(rgb) + "? (#RRGGBB or cancel)");
+	out("color dialog: #" + hex6(swapRB(crInitial)) + "? (#RRGGBB or cancel)");
 	std::string line;
 	while (readInput(line) && line != "cancel")
 	{
 		char *end = nullptr;
 		unsigned long v = line.size() == 7 && line[0] == '#' ? strtoul(line.c_str() + 1, &end, 16) : 0;
 		if (end && !*end)
-			return (uint32_t)(((v & 0xFF) << 16) | (v & 0xFF00) | ((v >> 16) & 0xFF));
+			return swapRB((uint32_t)v);
 		out("refused: " + line + ": not a color");
 	}
 	return 0xFF000000;
@@ -1294,9 +1291,7 @@ OG_API HANDLE SelectObject(HANDLE hDC, HANDLE hObject)
 	DC *dc = gdiAs<DC>(hDC, GdiKind::DC);
 	if (!dc || !gdiAs<Pen>(hObject, GdiKind::Pen))
 		return nullptr;
-	HANDLE old = dc->hPen;
-	dc->hPen = hObject;
-	return old;
+	return std::exchange(dc->hPen, hObject);
 }
 
 OG_API BOOL MoveToEx(HANDLE hDC, int32_t x, int32_t y, POINT *lpPoint)

@@ -208,7 +208,7 @@ void colorscale(Picture *p, const uint32_t *palette)
 			long dr = (long)(q & 255) - (c >> 16 & 255), dg = (long)(q >> 8 & 255) - (c >> 8 & 255),
 				db = (long)(q >> 16 & 255) - (c & 255), d = dr * dr + dg * dg + db * db;
 			if (bestD < 0 || d < bestD)
-				bestD = d, best = (q & 255) << 16 | (q & 0xFF00) | (q >> 16 & 255);
+				bestD = d, best = swapRB(q);
 		}
 		c = (c & 0xFF000000) | best;
 	}
