@@ -11,13 +11,11 @@ std::unique_ptr<Picture> clip;
 bool opened = false;
 }
 
-void clipboardSetImage(const Picture &pic)
+static void clipboardSetImage(const Picture &pic)
 {
 	clip.reset(new Picture(pic));
 	clip->kind = GdiKind::Bitmap;
 }
-
-const Picture *clipboardImage() { return clip.get(); }
 
 OG_API BOOL OpenClipboard(HANDLE hWndNewOwner)
 {

@@ -154,14 +154,6 @@ Wnd *wndFromHandle(HANDLE hWnd)
 	return it == g_windows.end() ? nullptr : it->second;
 }
 
-Wnd *topFrame()
-{
-	for (auto &e : g_windows)
-		if (e.second->kind == Kind::Frame)
-			return e.second;
-	return nullptr;
-}
-
 static int32_t ownProc(Wnd *w, uint32_t uiMsg, uint32_t wParam, int32_t lParam)
 {
 	HANDLE h = w->hWnd;
@@ -248,7 +240,6 @@ bool pumpMessages()
 	return !g_quit;
 }
 
-bool quitPosted() { return g_quit; }
 void postQuit(bool on) { g_quit = on; }
 
 static void collect(Wnd *scope, std::vector<Wnd *> &all)

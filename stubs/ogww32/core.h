@@ -166,7 +166,6 @@ HANDLE createWindow(Wnd *w, Wnd *parent, uint32_t id, uint32_t style, const std:
 // deleteWithWindow are deleted. False when hWnd is not a window.
 bool destroyWindow(HANDLE hWnd);
 Wnd *wndFromHandle(HANDLE hWnd);
-Wnd *topFrame();                   // the main frame whose window exists, or null
 
 int32_t sendMessage(HANDLE hWnd, uint32_t uiMsg, uint32_t wParam, int32_t lParam);
 void postMessage(HANDLE hWnd, uint32_t uiMsg, uint32_t wParam, int32_t lParam);
@@ -179,7 +178,6 @@ int32_t commandToParent(Wnd *w, uint32_t notifyCode = 0);
 void invalidate(HANDLE hWnd);
 // Delivers posted messages and pending WM_PAINTs; false once a quit was posted.
 bool pumpMessages();
-bool quitPosted();
 
 // Finds the first window with that ID below scope (scope itself excluded); prefers clickable ones.
 Wnd *findById(Wnd *scope, uint32_t id);
@@ -256,12 +254,6 @@ ICONIMAGEEX *imageCreate(int32_t width, int32_t height, int colors);
 ICONIMAGEEX *imageCopy(const ICONIMAGEEX *img);
 void imageFree(ICONIMAGEEX *img);                    // also frees its undo and redo chains
 void undoChainFree(void *chain);                     // pixeledit.cpp: frees an undo/redo chain
-extern const uint32_t kPalette16[16];                // standard palettes, 0x00RRGGBB
-uint32_t standardPalette256(int index);
 
 // Layouters (layout.cpp): places the windows of a layouter registered with a frame within area.
 void layoutPlace(Object *layouter, const RECT &area);
-
-// The clipboard (clipboard.cpp): one per process.
-void clipboardSetImage(const Picture &pic);          // CF_DIB and the formats that go with it
-const Picture *clipboardImage();                     // null when it holds no image

@@ -4,13 +4,13 @@
 #include <cstdlib>
 #include <cstring>
 
-const uint32_t kPalette16[16] = {
+static const uint32_t kPalette16[16] = {
 	0x000000, 0x800000, 0x008000, 0x808000, 0x000080, 0x800080, 0x008080, 0xC0C0C0,
 	0x808080, 0xFF0000, 0x00FF00, 0xFFFF00, 0x0000FF, 0xFF00FF, 0x00FFFF, 0xFFFFFF,
 };
 
 // 16 standard colors, a 6x6x6 color cube, 24 grays.
-uint32_t standardPalette256(int index)
+static uint32_t standardPalette256(int index)
 {
 	if (index < 0 || index > 255)
 		return 0;
