@@ -347,6 +347,27 @@ public class WrapperTests : IDisposable
 		True(F.MainFrame_CheckType());
 	}
 
+	// Native code keeps only function pointers: the wrappers must keep the delegates alive.
+	[Fact]
+	public void WindowProceduresSurviveAGarbageCollection()
+	{
+		int[] aCalls = new int[2];
+		IntPtr hEdit = Register(aCalls);
+		for (int i = 0; i < 3; i++) { GC.Collect(); GC.WaitForPendingFinalizers(); }
+		Win32.SendMessage(H, WindowMessages.WM_USER, 0, 0);
+		Win32.SendMessage(hEdit, WindowMessages.WM_USER, 0, 0);
+		Equal(new[] { 1, 1 }, aCalls);
+	}
+
+	[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
+	IntPtr Register(int[] aCalls)
+	{
+		F.RegisterWindowProcPrependet((h, m, w, l) => { if (m == (uint)WindowMessages.WM_USER) aCalls[0]++; return 1; });
+		IntPtr hEdit = Edit.ConstructUniqueEditor(H, 70, P, S).GetHWnd();
+		Win32.SetWindowLongByProc(hEdit, -4, (h, m, w, l) => { if (m == (uint)WindowMessages.WM_USER) aCalls[1]++; return 0; });
+		return hEdit;
+	}
+
 	[Fact]
 	public void LoggingLevel()
 	{
