@@ -516,6 +516,8 @@ LineResult handleLine(const std::string &line, Wnd *scope)
 		if (!w || !w->input(verb, args))
 			out("refused: " + line);
 	}
+	else if (verb == "menu" || verb == "tool" || verb == "key" || verb == "click" || verb == "rclick" || verb == "type")
+		out("refused: " + line + ": bad arguments");
 	else
 		out("refused: " + line + ": unknown action");
 	return LineResult::Handled;
