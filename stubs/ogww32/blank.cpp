@@ -59,11 +59,7 @@ OG_API BOOL CBlank_CheckType(void *p) { return blank(p) != nullptr; }
 
 OG_API BOOL CBlank_Destruct(void *p)
 {
-	Blank *b = blank(p);
-	if (!b) return false;
-	if (b->hWnd) destroyWindow(b->hWnd);
-	else delete b;
-	return true;
+	return destructWnd(blank(p));
 }
 
 OG_API HANDLE CBlank_GetBackBrush(void *p) { Blank *b = blank(p); return b ? b->backBrush : nullptr; }

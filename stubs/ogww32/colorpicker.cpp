@@ -76,10 +76,7 @@ OG_API BOOL CColorPicker_CheckType(void *p) { return cp(p) != nullptr; }
 
 OG_API BOOL CColorPicker_Destruct(void *p)
 {
-	ColorPicker *c = cp(p);
-	if (!c) return false;
-	if (!c->hWnd || !destroyWindow(c->hWnd)) delete c;
-	return true;
+	return destructWnd(cp(p));
 }
 
 OG_API uint32_t CColorPicker_GetActiveColorIndex(void *p)

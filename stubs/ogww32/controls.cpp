@@ -52,14 +52,6 @@ template <class T> static T *construct(T *w, HANDLE hWndParent, uint32_t id, uin
 	return nullptr;
 }
 
-static bool destruct(Wnd *w)
-{
-	if (!w) return false;
-	if (w->hWnd) destroyWindow(w->hWnd);
-	else delete w;
-	return true;
-}
-
 // ---------------------------------------------------------------------------------------------
 // Buttons
 
@@ -172,7 +164,7 @@ OG_API void *CButton_ConstructOwnerdrawButton(HANDLE hWndParent, uint32_t uiButt
 	return newButton(hWndParent, uiButtonID, pt, sz, bIsFlat, dwRadioOrCheck, true);
 }
 OG_API BOOL CButton_CheckType(void *p) { return objectAs<Button>(p, Kind::Button) != nullptr; }
-OG_API BOOL CButton_Destruct(void *p) { return destruct(objectAs<Button>(p, Kind::Button)); }
+OG_API BOOL CButton_Destruct(void *p) { return destructWnd(objectAs<Button>(p, Kind::Button)); }
 
 OG_API BOOL CButton_GetChecked(void *p) { BUTTON(p, 0); return b->checked; }
 OG_API void CButton_SetChecked(void *p, BOOL bChecked) { BUTTON(p, ); b->setChecked(bChecked); }
@@ -291,7 +283,7 @@ OG_API void *CEdit_Construct(HANDLE hWndParent, uint32_t uiEditID, POINT pt, SIZ
 {
 	return construct(new Edit, hWndParent, uiEditID, WS_CHILD | WS_TABSTOP | WS_BORDER, rectAt(pt, sz));
 }
-OG_API BOOL CEdit_Destruct(void *p) { return destruct(objectAs<Edit>(p, Kind::Edit)); }
+OG_API BOOL CEdit_Destruct(void *p) { return destructWnd(objectAs<Edit>(p, Kind::Edit)); }
 OG_API HANDLE CEdit_Show(void *p)
 {
 	Edit *e = objectAs<Edit>(p, Kind::Edit);
@@ -331,7 +323,7 @@ OG_API void *CStatic_ConstructBitmap(HANDLE hWndParent, uint32_t id, POINT pt, S
 	return newStatic(hWndParent, id, pt, sz, bNotify, SS_BITMAP);
 }
 OG_API BOOL CStatic_CheckType(void *p) { return objectAs<Static>(p, Kind::Static) != nullptr; }
-OG_API BOOL CStatic_Destruct(void *p) { return destruct(objectAs<Static>(p, Kind::Static)); }
+OG_API BOOL CStatic_Destruct(void *p) { return destructWnd(objectAs<Static>(p, Kind::Static)); }
 OG_API BOOL CStatic_SetIcon(void *p, HANDLE hIco, BOOL bShared)
 {
 	Static *s = objectAs<Static>(p, Kind::Static);

@@ -148,6 +148,18 @@ bool destroyWindow(HANDLE hWnd)
 	return true;
 }
 
+bool destructWnd(Wnd *w)
+{
+	if (!w)
+		return false;
+	bool deletedWithWindow = w->hWnd && w->deleteWithWindow;
+	if (w->hWnd)
+		destroyWindow(w->hWnd);
+	if (!deletedWithWindow)
+		delete w;
+	return true;
+}
+
 Wnd *wndFromHandle(HANDLE hWnd)
 {
 	auto it = g_windows.find((uintptr_t)hWnd);

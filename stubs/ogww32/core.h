@@ -165,6 +165,8 @@ HANDLE createWindow(Wnd *w, Wnd *parent, uint32_t id, uint32_t style, const std:
 // Destroys the window and its children (WM_DESTROY, children, WM_NCDESTROY); objects with
 // deleteWithWindow are deleted. False when hWnd is not a window.
 bool destroyWindow(HANDLE hWnd);
+// Destroys w's window (if any) and deletes w; false when w is null. For the Destruct exports.
+bool destructWnd(Wnd *w);
 Wnd *wndFromHandle(HANDLE hWnd);
 
 int32_t sendMessage(HANDLE hWnd, uint32_t uiMsg, uint32_t wParam, int32_t lParam);

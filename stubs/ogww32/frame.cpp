@@ -938,15 +938,7 @@ OG_API BOOL CWnd_RemoveStyleFlag(void *p, int32_t lFlag)
 OG_API BOOL CWnd_DestroyWindow(HANDLE hWnd) { return destroyWindow(hWnd); }
 OG_API BOOL CWnd_Destruct(void *p)
 {
-	Wnd *w = wndOf(p);
-	if (!w)
-		return false;
-	bool alive = w->hWnd && w->deleteWithWindow;
-	if (w->hWnd)
-		destroyWindow(w->hWnd);
-	if (!alive)
-		delete w;
-	return true;
+	return destructWnd(wndOf(p));
 }
 OG_API RECT CWnd_GetClientRect(void *p)
 {

@@ -187,10 +187,7 @@ OG_API BOOL CPixelEdit_CheckType(void *p) { return pe(p) != nullptr; }
 
 OG_API BOOL CPixelEdit_Destruct(void *p)
 {
-	PixelEdit *e = pe(p);
-	if (!e) return false;
-	if (!e->hWnd || !destroyWindow(e->hWnd)) delete e;
-	return true;
+	return destructWnd(pe(p));
 }
 
 OG_API BOOL CPixelEdit_SetIconImage(void *p, ICONIMAGEEX *img)
