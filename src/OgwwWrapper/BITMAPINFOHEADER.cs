@@ -28,13 +28,11 @@ namespace OgwwWrapper {
         /// <param name="lHeight"> The image height in pixels. </param>
         public BITMAPINFOHEADER(int lWidth, int lHeight)
         {
-            // Initialize all attributes to zero first.
+            // Initialize the attributes first; all but the width and height start at zero.
             this.biSize = 0;
-            // The width and height arguments are never stored, so the header always starts with
-            // zero dimensions.
-            this.biWidth = 0;
-            // This stays zero here, whatever height is passed in.
-            this.biHeight = 0;
+            // The width and height are taken from the arguments.
+            this.biWidth = lWidth;
+            this.biHeight = lHeight;
             // This is left at zero, so callers must set it before handing the header on.
             this.biPlanes = 0;
             // This stays zero until the caller sets it.

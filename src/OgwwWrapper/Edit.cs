@@ -26,7 +26,7 @@ namespace OgwwWrapper {
     if (hWndParent == IntPtr.Zero) {
      throw new ArgumentException("Edit::ConstructUniqueEditor() Argument 'hWndParent' must not be NULL!");
     }
-    return new Edit(CEdit_Construct(hWndParent, uiPixelEditID, ptInitialPosition, sizeInitialSize), false);
+    return new Edit(CEdit_Construct(hWndParent, uiPixelEditID, ptInitialPosition, sizeInitialSize), true);
   }
 
   /// <summary>

@@ -341,10 +341,7 @@ namespace OgwwWrapper
                 if (pLayouterCellImp != System.IntPtr.Zero)
                 {
                     // Destroy the cell with an unamanged call (there is no reason to create a managed instance when destruction is intended)!
-                    LayouterCell.CLayouterCell_Destruct(pLayouterCellImp, bDestroyGdiResources);
-                    // True is returned once the destroy call returns. Its own bool result is not
-                    // looked at.
-                    return true;
+                    return LayouterCell.CLayouterCell_Destruct(pLayouterCellImp, bDestroyGdiResources);
                 }
                 else
                     return false;

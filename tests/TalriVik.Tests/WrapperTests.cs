@@ -101,6 +101,8 @@ public class WrapperTests : IDisposable
 		Win32.SendMessage(h, (WindowMessages)0x0102, 8, 0);  // backspace deletes the selection
 		int ok = 0;
 		Equal(("42", 42u), (edit.GetText(), Win32.GetDlgItemInt(H, 50, ref ok, 0)));
+		edit.Dispose();
+		False(Alive(h));  // unique: the window goes with the wrapper
 	}
 
 	[Fact]
@@ -274,6 +276,8 @@ public class WrapperTests : IDisposable
 		Equal(new uint[] { 0xC00000, 0x808080, 0xFFFFFF, 0xFFFFFF }, Pixels(Bmp(Icon.CreateColorscaleIcon(hIcon, palette)), 2, 2));
 		Equal(new uint[] { 0xFF0000, 0x00FF00, 0xFFFFFF, 0x000000 }, Pixels(Bmp(Icon.CreateCastShadowIcon(hIcon)), 2, 2));
 
+		var header = new BITMAPINFOHEADER(2, 3);
+		Equal((40u, 2, 3), (header.biSize, header.biWidth, header.biHeight));
 		Equal(9, ico.GetImageColorTableColorIndex(0, 0x0000FF));
 		True(ico.SetImageColorTableColorRef(0, 9, 0x123456) && !ico.SetImageColorTableColorRef(1, 0, 0));
 		Equal((9, -1), (ico.GetImageColorTableColorIndex(0, 0x123456), ico.GetImageColorTableColorIndex(1, 0)));
