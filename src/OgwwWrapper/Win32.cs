@@ -132,6 +132,9 @@ namespace OgwwWrapper
 		[DllImport("user32.dll", EntryPoint = "PostMessageW")]
 		public static extern int PostMessage(IntPtr hWnd, WindowMessages uiMsg, uint wParam, int lParam);
 
+		[DllImport("user32.dll")]
+		public static extern int ReleaseDC(IntPtr hWnd, IntPtr hDC);
+
 		[DllImport("user32.dll", EntryPoint = "SendMessageW")]
 		public static extern int SendMessage(IntPtr hWnd, WindowMessages uiMsg, uint wParam, int lParam);
 

@@ -49,6 +49,21 @@ namespace OgwwWrapper
 
 
         /// <summary>
+        /// Returns the instance handle that the native application object was constructed with.
+        /// </summary>
+        public IntPtr GetHInstance()
+        {
+            if (_pWinAppImp == IntPtr.Zero)
+            {
+                throw new MemberAccessException("WinApp::GetHInstance() Member '_pWinAppImp' must not be NULL!");
+            }
+
+            return GetHInstance(_pWinAppImp);
+        }
+
+
+
+        /// <summary>
         /// The managed names differ from the native CApp_* exports; EntryPoint maps each one.
         /// </summary>
         [DllImport("ogww32.dll", EntryPoint = "CApp_Construct", CallingConvention = CallingConvention.Cdecl)]

@@ -42,13 +42,12 @@ namespace TalriVik
 
 
         // Returns the current instance of this application.
-        public System.IntPtr GetHInstance()
+        public new System.IntPtr GetHInstance()
         {
             if (_oSingleton != null)
             {
-                // This calls the same method on the singleton, which recurses on itself again
-                // rather than reaching a base member.
-                return _oSingleton.GetHInstance();
+                // The cast reaches the base member, which asks the singleton's native object.
+                return ((WinApp)_oSingleton).GetHInstance();
             }
             return System.IntPtr.Zero;
         }

@@ -933,7 +933,8 @@ namespace TalriVik
                 }
                 else
                 {
-                    _oWeakColorPicker.SetCellCount(new SIZE(14, 18));
+                    // 16 x 16 = 256 cells for a 256-color palette.
+                    _oWeakColorPicker.SetCellCount(new SIZE(16, 16));
                 }
                 // Re-adjust (new counts) color palette.
                 for (ushort i = 0; i < nCount; i++)
@@ -991,7 +992,7 @@ namespace TalriVik
             int           iImageCount = oNewIconData.GetImageCount();
             String        sIconFile   = oNewIconData.GetFilePath();
 
-            // An icon without images is refused. The current icon stays, but the new one is not
+            // An icon without images is refused. The current icon stays, and the new one is
             // disposed here.
             if (iImageCount <= 0)
             {
@@ -999,6 +1000,7 @@ namespace TalriVik
                          String.Format("The icon file '{0}' does not contain any icon image.",
                            sIconFile),
                              String.Empty, MessageBoxFlags.MB_ICONSTOP);
+                oNewIconData.Dispose();
                 return;
             }
             SetFileNameToWindowTitle(sIconFile);
@@ -1225,10 +1227,10 @@ namespace TalriVik
             }}
             //- Force resize and placement of children windows (=> control layouter 'Wnd.Layout()').
             RECT parentClientRect = new RECT(0, 0, 0, 0);
-            // Sending WM_SIZE with the current window size makes the layouter place the new
+            // Sending WM_SIZE with the current client size makes the layouter place the new
             // buttons immediately. The (ushort) casts keep each dimension within the 16-bit lParam
             // halves.
-            if (Win32.GetWindowRect(hWnd, out parentClientRect) == Win32.TRUE)
+            if (Win32.GetClientRect(hWnd, out parentClientRect) == Win32.TRUE)
             {
                 Win32.SendMessage(hWnd, WindowMessages.WM_SIZE, 0, Macros.MAKELPARAM(
                   (ushort)(parentClientRect.right - parentClientRect.left),

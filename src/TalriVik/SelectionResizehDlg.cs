@@ -226,12 +226,11 @@ namespace TalriVik
 					uint uiSelectionAlarmIndex = 0;
 					uint uiSelectionEndsFix = 0;
 
-					// Each non-digit is removed by shifting the rest of the text left. The index
-					// still moves on after a shift, so of two non-digits in a row the second is
-					// skipped.
+					// Each non-digit is removed by shifting the rest of the text left. The shift is
+					// repeated while a non-digit stands at the index, so none of a run survives.
 					for (uint y = 0; (y < 8) && (wszText[y] != 0); y++)
 					{
-						if ((wszText[y] < '0') || (wszText[y] > '9'))
+						while ((wszText[y] != 0) && ((wszText[y] < '0') || (wszText[y] > '9')))
 						{
 							bFixedValue = true;
 							uiSelectionAlarmIndex = y;
@@ -243,9 +242,9 @@ namespace TalriVik
 						}
 					}
 
-					// Text longer than 3 digits has its 4th character dropped. Example: "1234"
-					// becomes "123".
-					if (OgwwWrapper.Win32.wcslen(wszText) > 3)
+					// Text longer than 3 digits has its 4th character dropped until 3 are left.
+					// Example: "12345" becomes "123".
+					while (OgwwWrapper.Win32.wcslen(wszText) > 3)
 					{
 						bFixedValue = true;
 						uiSelectionAlarmIndex = 4;
@@ -256,9 +255,9 @@ namespace TalriVik
 						}
 					}
 
-					// An empty box becomes "1". The caret is moved one place right so it ends up
-					// after the inserted digit.
-					if (OgwwWrapper.Win32.wcslen(wszText) == 0)
+					// An empty box, or one of zeros only, becomes "1". The caret is moved one place
+					// right so it ends up after the inserted digit.
+					if ((OgwwWrapper.Win32.wcslen(wszText) == 0) || (OgwwWrapper.StringExt.TryParse(wszText, out int iZero) && (iZero == 0)))
 					{
 						bFixedValue = true;
 						uiSelectionAlarmIndex = 0;
@@ -369,6 +368,7 @@ namespace TalriVik
 						OgwwWrapper.Win32.LineTo  (hDC, rcClientArea.right      , rcClientArea.bottom - 3            );
 
 						OgwwWrapper.Win32.SelectObject(hDC, hOldPen);
+						OgwwWrapper.Win32.ReleaseDC(hText, hDC);
 
 						// Do NOT draw the text twice, it will become unreadable!
 					}

@@ -1267,6 +1267,12 @@ OG_API HANDLE GetDC(HANDLE hWnd)
 	return gdiAdd(dc);
 }
 
+OG_API int32_t ReleaseDC(HANDLE hWnd, HANDLE hDC)
+{
+	DC *dc = gdiAs<DC>(hDC, GdiKind::DC);
+	return dc && dc->hWnd == hWnd && gdiDelete(hDC, GdiKind::DC);
+}
+
 OG_API HANDLE CreatePen(int32_t iStyle, int32_t cWidth, uint32_t crColor)
 {
 	if (iStyle < 0 || iStyle > 6)

@@ -86,6 +86,7 @@ public class DrawingTests
 	[InlineData("2a0", "\"20\"")]
 	[InlineData("1234", "\"123\"")]
 	[InlineData("x", "\"1\"")]
+	[InlineData("0", "\"1\"")]
 	public void ResizeCorrectsTheTypedValue(string sTyped, string sShown)
 	{
 		using var oEditor = new Editor().Run(aSquare.Concat(new[] { "type 101 " + sTyped, "show", "click 2", "show" }).ToArray());

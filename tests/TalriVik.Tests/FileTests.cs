@@ -68,8 +68,8 @@ public class FileTests
 
 		Assert.Equal("pixeledit 300: zoom 1, image 32 x 32 @ 8 bit, selection 0,0 - 0,0", PixelEdit(aShow));
 		Assert.Equal("  row 1: " + string.Join(" ", Enumerable.Range(0, 32).Select(x => ((8 * x + 1) % 256).ToString("x"))), Rows(aShow)[1]);
-		Assert.Contains("colorpicker 1024: 14 x 18 cells, active 0", aShow);
-		Assert.Contains(aShow, l => l.StartsWith("  colors: FFFFFF FEFEFE FDFDFD "));
+		Assert.Contains("colorpicker 1024: 16 x 16 cells, active 0", aShow);
+		Assert.Contains(aShow, l => l.StartsWith("  colors: FFFFFF FEFEFE FDFDFD ") && l.EndsWith(" 010101 000000"));
 		Assert.Contains("button 903 \"32 x 32 @ 256\" checked", aShow);
 		Assert.Equal(aShow.Where(l => !l.StartsWith("button 901")), oEditor.After("show", 1).Where(l => !l.StartsWith("button 901")));
 		string[] aTrueColor = oEditor.After("show", 2);
