@@ -22,11 +22,11 @@ namespace OgwwWrapper {
   /// A zero parent throws before any native call. The ownership flag passed here decides whether
   /// Dispose destroys the native object.
   /// </summary>
-  public static Edit ConstructUniqueEditor(IntPtr hWndParent, uint uiPixelEditID, POINT ptInitialPosition, SIZE sizeInitialSize) {
+  public static Edit ConstructUniqueEditor(IntPtr hWndParent, uint uiEditID, POINT ptInitialPosition, SIZE sizeInitialSize) {
     if (hWndParent == IntPtr.Zero) {
      throw new ArgumentException("Edit::ConstructUniqueEditor() Argument 'hWndParent' must not be NULL!");
     }
-    return new Edit(CEdit_Construct(hWndParent, uiPixelEditID, ptInitialPosition, sizeInitialSize), true);
+    return new Edit(CEdit_Construct(hWndParent, uiEditID, ptInitialPosition, sizeInitialSize), true);
   }
 
   /// <summary>

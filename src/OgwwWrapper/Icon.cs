@@ -10,7 +10,7 @@ namespace OgwwWrapper
     public class Icon : System.IDisposable
     {
         /// <summary>
-        /// All three image pointers zero, so CIcon_IsEmptyIconImage reports it as empty.
+        /// All three image pointers zero, so IsEmptyIconImage reports it as empty.
         /// </summary>
         public static ICONIMAGEEX EMPTY_ICONIMAGEEX = new ICONIMAGEEX(Bitmap.EMPTY_BITMAPINFOHEADER, System.IntPtr.Zero, System.IntPtr.Zero, System.IntPtr.Zero);
 
@@ -27,7 +27,7 @@ namespace OgwwWrapper
 
 
         // Whether the given image is empty/zero (xor = and = col = 0).
-        public static bool CIcon_IsEmptyIconImage(ICONIMAGEEX oIconImageEx)
+        public static bool IsEmptyIconImage(ICONIMAGEEX oIconImageEx)
         {
             // Empty only when all three pointers are zero; any single non-zero pointer counts as
             // an image.
@@ -122,7 +122,7 @@ namespace OgwwWrapper
 
         // Returns the number of images associated with this icon (up to 10).
         [DllImport("ogww32.dll", EntryPoint = "CIcon_GetImageCount", CallingConvention = CallingConvention.Cdecl)]
-        private static extern ushort CIcon_ImageCount(System.IntPtr pIconImp);
+        private static extern ushort CIcon_GetImageCount(System.IntPtr pIconImp);
 
 
         // Adds or replaces an icon with the specified index to/in the icon object.
@@ -231,8 +231,7 @@ namespace OgwwWrapper
 
             // Points into native memory owned by the icon object; it must not be read after the
             // icon is disposed or the image removed.
-            IntPtr pIconImageEx = CIcon_GetImage(_pIconImp, wImageIndex);
-            return pIconImageEx;
+            return CIcon_GetImage(_pIconImp, wImageIndex);
         }
 
 
@@ -264,7 +263,7 @@ namespace OgwwWrapper
         public ushort GetImageCount()
         {
             if (_pIconImp == System.IntPtr.Zero) { throw new System.MemberAccessException("Icon::ImageCount() Member '_pIconImp' must not be NULL!"); }
-            return CIcon_ImageCount(_pIconImp);
+            return CIcon_GetImageCount(_pIconImp);
         }
 
 

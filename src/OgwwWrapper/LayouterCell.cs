@@ -11,7 +11,7 @@ public class LayouterCell : IDisposable
 {
 #region Constants
 /// <summary>
-/// These are allocation strategy values for the nAllocationStartegy argument of
+/// These are allocation strategy values for the nAllocationStrategy argument of
 /// UpgradeToMultipeWindows. They are passed to native code unchanged.
 /// </summary>
 public const int AS_FLOAT_LR_TB_EQUALSIZE = 0;
@@ -31,7 +31,7 @@ private static extern IntPtr CLayouterCell_FirstWindow(IntPtr layouterCellProxy)
 [DllImport("ogww32.dll", CallingConvention=CallingConvention.Cdecl)]
 private static extern void CLayouterCell_SetPadding(IntPtr layouterCellProxy, RECT rcPadding);
 [DllImport("ogww32.dll", CallingConvention=CallingConvention.Cdecl)]
-private static extern bool CLayouterCell_UpgradeToMultipeWindows(IntPtr layouterCellProxy, IntPtr[] ppWindowImps, int nNumWindows, int nAllocationStartegy, int nAllocationValue1, int nAllocationValue2, int nAllocationValue3);
+private static extern bool CLayouterCell_UpgradeToMultipeWindows(IntPtr layouterCellProxy, IntPtr[] ppWindowImps, int nNumWindows, int nAllocationStrategy, int nAllocationValue1, int nAllocationValue2, int nAllocationValue3);
 [DllImport("ogww32.dll", CallingConvention=CallingConvention.Cdecl)]
 private static extern int CLayouterCell_CountRegisteredWindows(IntPtr pLayouterCellImp);
 [DllImport("ogww32.dll", CallingConvention=CallingConvention.Cdecl)]
@@ -160,12 +160,12 @@ public void SetPadding(RECT rcPadding)
 /// The array and the count are passed separately, and neither is checked against the other.
 /// nNumWindows must not exceed ppWindowImps.Length, because native code reads that many entries.
 /// </summary>
-public bool UpgradeToMultipeWindows(IntPtr[] ppWindowImps, int nNumWindows, int nAllocationStartegy, int nAllocationValue1, int nAllocationValue2, int nAllocationValue3)
+public bool UpgradeToMultipeWindows(IntPtr[] ppWindowImps, int nNumWindows, int nAllocationStrategy, int nAllocationValue1, int nAllocationValue2, int nAllocationValue3)
 {
   if (_pLayouterCellImp == IntPtr.Zero)
     throw new MemberAccessException("LayouterCell::UpgradeToMultipeWindows() Member '_pLayouterCellImp' must not be NULL!");
 
-  return CLayouterCell_UpgradeToMultipeWindows(_pLayouterCellImp, ppWindowImps, nNumWindows, nAllocationStartegy, nAllocationValue1, nAllocationValue2, nAllocationValue3);
+  return CLayouterCell_UpgradeToMultipeWindows(_pLayouterCellImp, ppWindowImps, nNumWindows, nAllocationStrategy, nAllocationValue1, nAllocationValue2, nAllocationValue3);
 }
 public int CountRegisteredWindows()
 {

@@ -29,7 +29,7 @@ namespace OgwwWrapper
 
 		[DllImport("ogww32.dll", EntryPoint = "CMenu_CheckMenuItem",
 			CallingConvention = CallingConvention.Cdecl)]
-		private static extern bool CMenu_CheckMenuItem(IntPtr pMenuImp, uint iuMenuItemId,
+		private static extern bool CMenu_CheckMenuItem(IntPtr pMenuImp, uint uiMenuItemId,
 			bool bChecked);
 
 		[DllImport("ogww32.dll", EntryPoint = "CMenu_CheckType",
@@ -50,8 +50,8 @@ namespace OgwwWrapper
 		/// </summary>
 		[DllImport("ogww32.dll", EntryPoint = "CMenu_EnableMenuItem",
 			CallingConvention = CallingConvention.Cdecl)]
-		private static extern int CMenu_EnableMenuItem(IntPtr pMenuImp, uint iuMenuItemId,
-			uint uiEnablState);
+		private static extern int CMenu_EnableMenuItem(IntPtr pMenuImp, uint uiMenuItemId,
+			uint uiEnableState);
 
 		[DllImport("ogww32.dll", EntryPoint = "CMenu_GetHMenu",
 			CallingConvention = CallingConvention.Cdecl)]
@@ -64,12 +64,12 @@ namespace OgwwWrapper
 
 		[DllImport("ogww32.dll", EntryPoint = "CMenu_SetMenuItemBitmaps",
 			CallingConvention = CallingConvention.Cdecl)]
-		private static extern bool CMenu_SetMenuItemBitmaps(IntPtr pMenuImp, uint iuMenuItemId,
+		private static extern bool CMenu_SetMenuItemBitmaps(IntPtr pMenuImp, uint uiMenuItemId,
 			IntPtr hBitmapUnchecked, IntPtr hBitmapChecked);
 
 		[DllImport("ogww32.dll", EntryPoint = "CMenu_SetMenuItemIcon",
 			CallingConvention = CallingConvention.Cdecl)]
-		private static extern bool CMenu_SetMenuItemIcon(IntPtr pMenuImp, uint iuMenuItemId,
+		private static extern bool CMenu_SetMenuItemIcon(IntPtr pMenuImp, uint uiMenuItemId,
 			IntPtr hIcon, IntPtr hDisabledIcon);
 
 		#endregion
@@ -207,7 +207,7 @@ namespace OgwwWrapper
 		/// <summary>
 		/// Check or uncheck menu item with the given ID.
 		/// </summary>
-		/// <param name="iuMenuItemId">
+		/// <param name="uiMenuItemId">
 		/// <para>Menu ID to test for.</para>
 		/// </param>
 		/// <param name="bChecked">
@@ -216,13 +216,13 @@ namespace OgwwWrapper
 		///	<returns>
 		/// <para>'TRUE' if successful, 'FALSE' in case of an error.</para>
 		/// </returns>
-		public bool CheckMenuItem(uint iuMenuItemId, bool bChecked)
+		public bool CheckMenuItem(uint uiMenuItemId, bool bChecked)
 		{
 			if (_pMenuImp == IntPtr.Zero)
 				throw new System.MemberAccessException(
 					"Menu::CheckMenuItem() Member '_pMenuImp' must not be NULL!");
 
-			return CMenu_CheckMenuItem(_pMenuImp, iuMenuItemId, bChecked);
+			return CMenu_CheckMenuItem(_pMenuImp, uiMenuItemId, bChecked);
 		}
 
 
@@ -253,10 +253,10 @@ namespace OgwwWrapper
 		/// <summary>
 		/// Enable or disable the given menu item.
 		/// </summary>
-		/// <param name="iuMenuItemId">
+		/// <param name="uiMenuItemId">
 		/// <para>Menu ID to test for.</para>
 		/// </param>
-		/// <param name="uiEnablState">
+		/// <param name="uiEnableState">
 		///	<para>Passing 'Menu.EnableStates.ENABLED' enables the menu item,
 		///	'Menu.EnableStates.DISABLED' disables the item.</para>
 		///	</param>
@@ -265,7 +265,7 @@ namespace OgwwWrapper
 		/// ('ENABLED' or 'DISABLED'). If the menu item does not exist, the return value
 		/// is -1.</para>
 		/// </returns>
-		public int EnableMenuItem(uint iuMenuItemId, uint uiEnablState)
+		public int EnableMenuItem(uint uiMenuItemId, uint uiEnableState)
 		{
 			if (_pMenuImp == IntPtr.Zero)
 				throw new System.MemberAccessException(
@@ -273,7 +273,7 @@ namespace OgwwWrapper
 
 			// The result is returned as-is: the previous state of the item, or -1 when no item has
 			// that ID.
-			return CMenu_EnableMenuItem(_pMenuImp, iuMenuItemId, uiEnablState);
+			return CMenu_EnableMenuItem(_pMenuImp, uiMenuItemId, uiEnableState);
 		}
 
 
@@ -325,18 +325,18 @@ namespace OgwwWrapper
 		/// <summary>
 		/// Set the specified menu item to a customized checkmark.
 		/// </summary>
-		/// <param name="iuMenuItemId">Menu item ID.</param>
+		/// <param name="uiMenuItemId">Menu item ID.</param>
 		/// <param name="hBitmapUnchecked">Unchecked Win32 bitmap, may be NULL.</param>
 		/// <param name="hBitmapChecked">Checked Win32 bitmap, may be NULL.</param>
 		/// <returns>TRUE in case of success, FALSE if an error occured.</returns>
-		public bool SetMenuItemBitmaps(uint iuMenuItemId, IntPtr hBitmapUnchecked,
+		public bool SetMenuItemBitmaps(uint uiMenuItemId, IntPtr hBitmapUnchecked,
 			IntPtr hBitmapChecked)
 		{
 			if (_pMenuImp == IntPtr.Zero)
 				throw new System.MemberAccessException(
 					"Menu::SetMenuItemBitmaps() Member '_pMenuImp' must not be NULL!");
 
-			return CMenu_SetMenuItemBitmaps(_pMenuImp, iuMenuItemId, hBitmapUnchecked,
+			return CMenu_SetMenuItemBitmaps(_pMenuImp, uiMenuItemId, hBitmapUnchecked,
 				hBitmapChecked);
 		}
 
@@ -344,35 +344,35 @@ namespace OgwwWrapper
 		/// <summary>
 		/// Associate the given Win32 icon with the menu item.
 		/// </summary>
-		/// <param name="iuMenuItemId">ID of the menu item.</param>
+		/// <param name="uiMenuItemId">ID of the menu item.</param>
 		/// <param name="hIcon">Win32 icon handle.</param>
 		/// <param name="hDisabledIcon"><para>Win32 icon handle of the disabled icon.</para>
 		/// </param>
 		/// <returns>TRUE in case of success, FALSE if an error occured.</returns>
-		public bool SetMenuItemIcon(uint iuMenuItemId, IntPtr hIcon, IntPtr hDisabledIcon)
+		public bool SetMenuItemIcon(uint uiMenuItemId, IntPtr hIcon, IntPtr hDisabledIcon)
 		{
 			if (_pMenuImp == IntPtr.Zero)
 				throw new System.MemberAccessException(
 					"Menu::SetMenuItemIcon() Member '_pMenuImp' must not be NULL!");
 	
-			return CMenu_SetMenuItemIcon(_pMenuImp, iuMenuItemId, hIcon, hDisabledIcon);
+			return CMenu_SetMenuItemIcon(_pMenuImp, uiMenuItemId, hIcon, hDisabledIcon);
 		}
 
 
 		/// <summary>
 		/// Associate the given Win32 icon with the menu item.
 		/// </summary>
-		/// <param name="iuMenuItemId">ID of the menu item.</param>
+		/// <param name="uiMenuItemId">ID of the menu item.</param>
 		/// <param name="hIcon">Win32 icon handle.</param>
 		/// <returns>TRUE in case of success, FALSE if an error occured.</returns>
-		public bool SetMenuItemIcon(uint iuMenuItemId, IntPtr hIcon)
+		public bool SetMenuItemIcon(uint uiMenuItemId, IntPtr hIcon)
 		{
 			if (_pMenuImp == IntPtr.Zero)
 				throw new System.MemberAccessException(
 					"Menu::SetMenuItemIcon() Member '_pMenuImp' must not be NULL!");
 	
 			// Zero is passed for the disabled icon, so only hIcon is associated with the item.
-			return CMenu_SetMenuItemIcon(_pMenuImp, iuMenuItemId, hIcon, IntPtr.Zero);
+			return CMenu_SetMenuItemIcon(_pMenuImp, uiMenuItemId, hIcon, IntPtr.Zero);
 		}
 
 

@@ -34,7 +34,7 @@ namespace OgwwWrapper
 		[DllImport("ogww32.dll", EntryPoint = "CMenuBar_EnableMenuItem",
 			CallingConvention = CallingConvention.Cdecl)]
 		private static extern int CMenuBar_EnableMenuItem(IntPtr pMenuBarImp, uint uiMenuId,
-			uint uiEnablState);
+			uint uiEnableState);
 
 		[DllImport("ogww32.dll", EntryPoint = "CMenuBar_GetHMenuBar",
 			CallingConvention = CallingConvention.Cdecl)]
@@ -171,7 +171,7 @@ namespace OgwwWrapper
 		/// <param name="uiMenuId">
 		/// <para>Menu identifier of the menu item to be enabled or disabled.</para>
 		/// </param>
-		/// <param name="uiEnablState">
+		/// <param name="uiEnableState">
 		/// <para>Indicates whether the menu item is enabled or disabled and how
 		/// it is displayed, using any combination of the following values:</para>
 		/// <para>  'Menu.EnableStates.DISABLED' - Disables the menu item and grays it so it
@@ -184,7 +184,7 @@ namespace OgwwWrapper
 		/// ('ENABLED' or 'DISABLED'). If the menu item does not exist, the return value
 		/// is -1.</para>
 		///	</returns>
-		public int EnableMenuItem(uint uiMenuId, uint uiEnablState)
+		public int EnableMenuItem(uint uiMenuId, uint uiEnableState)
 		{
 			if (_pMenuBarImp == IntPtr.Zero)
 				throw new System.MemberAccessException(
@@ -192,7 +192,7 @@ namespace OgwwWrapper
 
 			// The result is returned as-is: the previous state of the item, or -1 when no item has
 			// that ID.
-			return CMenuBar_EnableMenuItem(_pMenuBarImp, uiMenuId, uiEnablState);
+			return CMenuBar_EnableMenuItem(_pMenuBarImp, uiMenuId, uiEnableState);
 		}
 
 

@@ -80,11 +80,7 @@ namespace OgwwWrapper
         
         #region Member Functions
         
-        /// <summary>
-        /// Both overloads share the name, so this parameterless call resolves to the instance
-        /// method and the one passing '_pReBarImp' resolves to the native import.
-        /// </summary>
-        public bool CReBar_CheckType ()
+        public bool CheckType ()
         {
             // - Throw exception if
             if (_pReBarImp == IntPtr.Zero)
@@ -93,7 +89,7 @@ namespace OgwwWrapper
             }
             return (CReBar_CheckType (_pReBarImp));
         }
-        public IntPtr CReBar_GetFistToolBar ()
+        public IntPtr GetFistToolBar ()
         {
             // - Throw exception if
             if (_pReBarImp == IntPtr.Zero)
@@ -102,7 +98,7 @@ namespace OgwwWrapper
             }
             return (CReBar_GetFistToolBar (_pReBarImp));
         }
-        public IntPtr CReBar_Show ()
+        public IntPtr Show ()
         {
             // - Throw exception if
             if (_pReBarImp == IntPtr.Zero)

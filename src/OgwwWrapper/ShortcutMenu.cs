@@ -19,16 +19,16 @@ namespace OgwwWrapper
         /// Throws ArgumentException for a null receiver before any native call. Only the receiver's
         /// weak pointer is handed over; this wrapper does not own the MainFrame.
         /// </summary>
-        protected ShortcutMenu(MainFrame oweakReceiver, bool bHoldsImpAsUnique)
+        protected ShortcutMenu(MainFrame oWeakReceiver, bool bHoldsImpAsUnique)
         {
-            if (oweakReceiver == null)
+            if (oWeakReceiver == null)
             {
-                throw new ArgumentException("ShortcutMenu::ShortcutMenu() Argument 'oweakReceiver' must not be NULL!");
+                throw new ArgumentException("ShortcutMenu::ShortcutMenu() Argument 'oWeakReceiver' must not be NULL!");
             }
 					
             // The pointer is set directly instead of through a base constructor. A zero result is
             // not checked here, so later calls throw MemberAccessException.
-            _pGenericWindowImp = CShortcutMenu_CreateShortcutMenu(oweakReceiver.GetWeakImp());
+            _pGenericWindowImp = CShortcutMenu_CreateShortcutMenu(oWeakReceiver.GetWeakImp());
             _bHoldsImpAsUnique = bHoldsImpAsUnique;
         }
 
@@ -39,14 +39,14 @@ namespace OgwwWrapper
         /// Only the owning form is exposed publicly, so a menu built this way is destructed when it
         /// is disposed.
         /// </summary>
-        public static ShortcutMenu ConstructUniqueShortcutMenu(MainFrame oweakReceiver)
+        public static ShortcutMenu ConstructUniqueShortcutMenu(MainFrame oWeakReceiver)
         {
-            if (oweakReceiver == null)
+            if (oWeakReceiver == null)
             {
-                throw new ArgumentException("ShortcutMenu::ConstructUniqueShortcutMenu() Parameter 'oweakReceiver' must not be NULL!");
+                throw new ArgumentException("ShortcutMenu::ConstructUniqueShortcutMenu() Parameter 'oWeakReceiver' must not be NULL!");
             }
 					
-            return new ShortcutMenu(oweakReceiver, true);						
+            return new ShortcutMenu(oWeakReceiver, true);						
         }
 			
 			
@@ -91,14 +91,14 @@ namespace OgwwWrapper
 
 
 
-        public bool CheckMenuItem(uint iuMenuItemId, bool bChecked)
+        public bool CheckMenuItem(uint uiMenuItemId, bool bChecked)
         {
             if (_pGenericWindowImp == IntPtr.Zero)
             {
                 throw new MemberAccessException("ShortcutMenu::CheckMenuItem() Member '_pGenericWindowImp' must not be NULL!");
             }
 					
-            return CShortcutMenu_CheckMenuItem(_pGenericWindowImp, iuMenuItemId, bChecked);
+            return CShortcutMenu_CheckMenuItem(_pGenericWindowImp, uiMenuItemId, bChecked);
         }
 
 
@@ -118,14 +118,14 @@ namespace OgwwWrapper
         /// <summary>
         /// Returns the native int result unchanged.
         /// </summary>
-        public int EnableMenuItem(uint iuMenuItemId, uint uiEnablState)
+        public int EnableMenuItem(uint uiMenuItemId, uint uiEnableState)
         {
             if (_pGenericWindowImp == IntPtr.Zero)
             {
                 throw new MemberAccessException("ShortcutMenu::EnableMenuItem() Member '_pGenericWindowImp' must not be NULL!");
             }
 					
-            return CShortcutMenu_EnableMenuItem(_pGenericWindowImp, iuMenuItemId, uiEnablState);
+            return CShortcutMenu_EnableMenuItem(_pGenericWindowImp, uiMenuItemId, uiEnableState);
         }
 
 
@@ -167,15 +167,15 @@ namespace OgwwWrapper
         [DllImport("ogww32.dll", CallingConvention=CallingConvention.Cdecl)]
         unsafe private static extern bool CShortcutMenu_AppendMenuSeparator(IntPtr pShortcutMenuImp);
         [DllImport("ogww32.dll", CallingConvention=CallingConvention.Cdecl)]
-        unsafe private static extern bool CShortcutMenu_CheckMenuItem(IntPtr pShortcutMenuImp, uint iuMenuItemId, bool bChecked);
+        unsafe private static extern bool CShortcutMenu_CheckMenuItem(IntPtr pShortcutMenuImp, uint uiMenuItemId, bool bChecked);
         [DllImport("ogww32.dll", CallingConvention=CallingConvention.Cdecl)]
         unsafe private static extern bool CShortcutMenu_CheckType(IntPtr pShortcutMenuImp);
         [DllImport("ogww32.dll", CallingConvention=CallingConvention.Cdecl)]
-        unsafe private static extern IntPtr CShortcutMenu_CreateShortcutMenu(IntPtr pweakReceiver);
+        unsafe private static extern IntPtr CShortcutMenu_CreateShortcutMenu(IntPtr pWeakReceiver);
         [DllImport("ogww32.dll", CallingConvention=CallingConvention.Cdecl)]
         unsafe private static extern bool CShortcutMenu_Destruct(IntPtr pShortcutMenuImp);
         [DllImport("ogww32.dll", CallingConvention=CallingConvention.Cdecl)]
-        unsafe private static extern int CShortcutMenu_EnableMenuItem(IntPtr pShortcutMenuImp, uint iuMenuItemId, uint uiEnablState);
+        unsafe private static extern int CShortcutMenu_EnableMenuItem(IntPtr pShortcutMenuImp, uint uiMenuItemId, uint uiEnableState);
         [DllImport("ogww32.dll", CallingConvention=CallingConvention.Cdecl)]
         unsafe private static extern IntPtr CShortcutMenu_GetHShortcutMenu(IntPtr pShortcutMenuImp);
         [DllImport("ogww32.dll", CallingConvention=CallingConvention.Cdecl)]

@@ -48,14 +48,14 @@ namespace OgwwWrapper // Manually added namespace entry.
             return new Static(CStatic_ConstructIcon(hWndParent, uiStaticID, ptInitialPosition, sizeInitialSize, bNotify), true);
         }
 
-        public static Static ConstructUniqueLabel(IntPtr hWndParent, UInt32 uiStsticID, POINT ptInitialPosition, SIZE sizeInitialSize, bool bNotify)
+        public static Static ConstructUniqueLabel(IntPtr hWndParent, UInt32 uiStaticID, POINT ptInitialPosition, SIZE sizeInitialSize, bool bNotify)
         {
             if (hWndParent == IntPtr.Zero)
             {
                 throw new System.ArgumentException(@"Static::ConstructUniqueLabel() Argument 'hWndParent' must not be NULL!");
             }
 
-            return new Static(CStatic_ConstructLabel(hWndParent, uiStsticID, ptInitialPosition, sizeInitialSize, bNotify), true);
+            return new Static(CStatic_ConstructLabel(hWndParent, uiStaticID, ptInitialPosition, sizeInitialSize, bNotify), true);
         }
 
         /// <summary>
@@ -81,14 +81,14 @@ namespace OgwwWrapper // Manually added namespace entry.
             return new Static(CStatic_ConstructIcon(hWndParent, uiStaticID, ptInitialPosition, sizeInitialSize, bNotify), false);
         }
 
-        public static Static ConstructWeakLabel(IntPtr hWndParent, UInt32 uiStsticID, POINT ptInitialPosition, SIZE sizeInitialSize, bool bNotify)
+        public static Static ConstructWeakLabel(IntPtr hWndParent, UInt32 uiStaticID, POINT ptInitialPosition, SIZE sizeInitialSize, bool bNotify)
         {
             if (hWndParent == IntPtr.Zero)
             {
                 throw new System.ArgumentException(@"Static::ConstructWeakLabel() Argument 'hWndParent' must not be NULL!");
             }
 
-            return new Static(CStatic_ConstructLabel(hWndParent, uiStsticID, ptInitialPosition, sizeInitialSize, bNotify), false);
+            return new Static(CStatic_ConstructLabel(hWndParent, uiStaticID, ptInitialPosition, sizeInitialSize, bNotify), false);
         }
 
         public bool CStatic_CheckType()
@@ -180,7 +180,7 @@ namespace OgwwWrapper // Manually added namespace entry.
 
         [DllImport(@"ogww32.dll", CallingConvention = CallingConvention.Cdecl, EntryPoint = @"CStatic_ConstructLabel")]
         private static extern IntPtr
-        CStatic_ConstructLabel(IntPtr hWndParent, UInt32 uiStsticID, POINT ptInitialPosition, SIZE sizeInitialSize, bool bNotify);
+        CStatic_ConstructLabel(IntPtr hWndParent, UInt32 uiStaticID, POINT ptInitialPosition, SIZE sizeInitialSize, bool bNotify);
 
         [DllImport(@"ogww32.dll", CallingConvention = CallingConvention.Cdecl, EntryPoint = @"CStatic_Destruct")]
         private static extern bool

@@ -14,7 +14,7 @@ namespace OgwwWrapper
                                                    EntryPoint = "CToolBar_AddButton",
                                                    CharSet = System.Runtime.InteropServices.CharSet.Unicode,
                                                    CallingConvention = System.Runtime.InteropServices.CallingConvention.Cdecl)]
-        private static extern uint CToolBar_AddButton (IntPtr pToolBarImp, IntPtr hbmpDDBImage, IntPtr hbmpDDBMask, uint uiCommandID, byte byState, ushort byStyle, string wszText, bool bPrependSeparator, bool bAlreadyShown);
+        private static extern uint CToolBar_AddButton (IntPtr pToolBarImp, IntPtr hbmpDDBImage, IntPtr hbmpDDBMask, uint uiCommandID, byte byState, ushort wStyle, string wszText, bool bPrependSeparator, bool bAlreadyShown);
         [System.Runtime.InteropServices.DllImport ("ogww32.dll",
                                                    EntryPoint = "CToolBar_CheckButton",
                                                    CallingConvention = System.Runtime.InteropServices.CallingConvention.Cdecl)]
@@ -90,7 +90,7 @@ namespace OgwwWrapper
         /// ushort, so only the low bits of each survive. Text defaults to an empty string and is
         /// sent as UTF-16. The returned uint comes straight from native code.
         /// </summary>
-        public uint AddButton (IntPtr hbmpDDBImage, IntPtr hbmpDDBMask, uint uiCommandID, Win32.TBSTATE byState, Win32.TBSTYLE byStyle, string wszText = "", bool bPrependSeparator = false, bool bAlreadyShown = false)
+        public uint AddButton (IntPtr hbmpDDBImage, IntPtr hbmpDDBMask, uint uiCommandID, Win32.TBSTATE byState, Win32.TBSTYLE wStyle, string wszText = "", bool bPrependSeparator = false, bool bAlreadyShown = false)
         {
             // - Throw exception if
             if (_pToolBarImp == IntPtr.Zero)
@@ -99,7 +99,7 @@ namespace OgwwWrapper
             }
             // A casting order that widens state or style beyond these widths would break the
             // native signature, which fixes byte and ushort.
-            return (CToolBar_AddButton (_pToolBarImp, hbmpDDBImage, hbmpDDBMask, uiCommandID, (byte) byState, (ushort) byStyle, wszText, bPrependSeparator, bAlreadyShown));
+            return (CToolBar_AddButton (_pToolBarImp, hbmpDDBImage, hbmpDDBMask, uiCommandID, (byte) byState, (ushort) wStyle, wszText, bPrependSeparator, bAlreadyShown));
         }
         /// <summary>
         /// The command ID is passed to native code as is, and no check is made here that a button

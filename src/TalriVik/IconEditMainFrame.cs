@@ -1157,7 +1157,7 @@ namespace TalriVik
                     }
                     ICONIMAGEEX oIconImage = (ICONIMAGEEX)Marshal.PtrToStructure(hIconData, typeof(ICONIMAGEEX));
 
-                    if (OgwwWrapper.Icon.CIcon_IsEmptyIconImage(oIconImage))
+                    if (OgwwWrapper.Icon.IsEmptyIconImage(oIconImage))
                     {
                         continue;
                     }

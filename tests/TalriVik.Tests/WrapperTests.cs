@@ -162,8 +162,8 @@ public class WrapperTests : IDisposable
 	{
 		ReBar rebar = F.CreateRegisterAndApplyReBar(F.GetWeakImp(), H, 77, 16, 2);
 		Equal(rebar.GetWeakImp(), F.GetReBarImp());
-		var tools = new ToolBar(rebar.CReBar_GetFistToolBar());
-		IntPtr hBar = rebar.CReBar_Show(), hTools = tools.Show();
+		var tools = new ToolBar(rebar.GetFistToolBar());
+		IntPtr hBar = rebar.Show(), hTools = tools.Show();
 		Equal((H, hBar, hTools), (Win32.GetParent(hBar), Win32.GetParent(hTools), F.GetHToolBar()));
 		Resize(H, 200, 100);
 		Equal((0, 0, 200, 30), Rect(hBar));
