@@ -97,7 +97,7 @@ namespace OgwwWrapper
             // destroying the native object.
             this._bDisposed = false;
 
-        }//Construct_A()
+        }//ColLayouter()
 
 
         /// <summary> Returns a valid 'ColLayouter' instance, or NULL if no 'ColLayouter' instance could be created. </summary>

@@ -100,7 +100,7 @@ namespace OgwwWrapper
             this._pLayouterColImp = pLayouterColImp;
             this._bDisposed = false;
 
-        }//Construct_A()
+        }//LayouterCol()
 
 
         /// <summary> Returns a new 'LayouterCol' wrapper that grasps the specified implementation. </summary>

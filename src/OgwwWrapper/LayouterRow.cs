@@ -98,7 +98,7 @@ namespace OgwwWrapper
             this._pLayouterRowImp = pLayouterRowImp;
             this._bDisposed = false;
 
-        }//Construct_A()
+        }//LayouterRow()
 
 
         /// <summary> Returns a new 'LayouterRow' wrapper that grasps the specified implementation. </summary>

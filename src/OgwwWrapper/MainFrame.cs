@@ -22,7 +22,7 @@ namespace OgwwWrapper
         [DllImport("ogww32.dll", EntryPoint = "CMainFrame_Sleep", CallingConvention = CallingConvention.Cdecl)]
         public static extern void CMainFrame_Sleep(uint dwMilliseconds);
 
-        #region --- OGWU DLL Implementation ---
+        #region --- OGWW DLL Implementation ---
 
         #region --- Static Member Methodes ---
 
@@ -125,7 +125,7 @@ namespace OgwwWrapper
 
         #endregion --- Public Methodes ---
 
-        #endregion --- OAB DLL Implementation ---
+        #endregion --- OGWW DLL Implementation ---
 
         #endregion --- OGWW_API ---
 
@@ -206,7 +206,7 @@ namespace OgwwWrapper
             // ACCEL times the array length, so the native side can read them as a C array. For
             // example, 3 entries of 6 bytes each give an 18 byte block.
             IntPtr pTable = Marshal.AllocHGlobal(Marshal.SizeOf(typeof(ACCEL)) * (pAccel.Length));
-            IntPtr pTableCursor = new IntPtr(pTable.ToInt64());
+            IntPtr pTableCursor = pTable;
             for (Int32 i = 0; i < pAccel.Length; i++)
             {
                 // Each entry is copied into the block at the cursor position. The cursor then
@@ -249,11 +249,11 @@ namespace OgwwWrapper
 
             // The pMainFrameImp argument is not passed on. The call always uses this instance's
             // own native frame.
-            IntPtr hWindow = CMainFrame_ReBarCreateRegisterAndApply(_pGenericWindowImp, hWndParent, uiDefaultToolBarID, uiDefaultBitmapSize, wDefaultToolBarButtonCount);
+            IntPtr pReBarImp = CMainFrame_ReBarCreateRegisterAndApply(_pGenericWindowImp, hWndParent, uiDefaultToolBarID, uiDefaultBitmapSize, wDefaultToolBarButtonCount);
             // A zero result means the rebar was not created, and callers get null instead of a
-            // wrapper around an empty handle.
-            if (hWindow != IntPtr.Zero)
-                return new ReBar(hWindow);
+            // wrapper around an empty pointer.
+            if (pReBarImp != IntPtr.Zero)
+                return new ReBar(pReBarImp);
             else
                 return null;
         }
@@ -265,11 +265,11 @@ namespace OgwwWrapper
 
             // The width array is passed as is together with iCountParts, so it should hold at
             // least that many entries for the native side to read.
-            IntPtr pTemp = CMainFrame_StatusBarCreateRegisterAndApply(_pGenericWindowImp, hWndParent, iStatusId, iCountParts, widthArray);
+            IntPtr pStatusBarImp = CMainFrame_StatusBarCreateRegisterAndApply(_pGenericWindowImp, hWndParent, iStatusId, iCountParts, widthArray);
             // A zero result from native code becomes null, so callers must check for null before
             // using the status bar.
-            if (pTemp != IntPtr.Zero)
-                return new StatusBar(pTemp);
+            if (pStatusBarImp != IntPtr.Zero)
+                return new StatusBar(pStatusBarImp);
             else
                 return null;
         }
@@ -279,10 +279,10 @@ namespace OgwwWrapper
             if (_pGenericWindowImp == System.IntPtr.Zero)
                 throw new System.MemberAccessException("MainFrame::CreateRegisterAndApplyToolBar() Member '_pGenericWindowImp' must not be NULL!");
 
-            IntPtr pTemp = CMainFrame_ToolBarCreateRegisterAndApply(_pGenericWindowImp, hWndParent, uiToolBarID, uiDefaultBitmapSize, wBitmapCount);
+            IntPtr pToolBarImp = CMainFrame_ToolBarCreateRegisterAndApply(_pGenericWindowImp, hWndParent, uiToolBarID, uiDefaultBitmapSize, wBitmapCount);
             // As with the other bars, a failed native creation returns null rather than throwing.
-            if (pTemp != IntPtr.Zero)
-                return new ToolBar(pTemp);
+            if (pToolBarImp != IntPtr.Zero)
+                return new ToolBar(pToolBarImp);
             else
                 return null;
         }
@@ -395,7 +395,7 @@ namespace OgwwWrapper
             if (_pGenericWindowImp == System.IntPtr.Zero)
                 throw new System.MemberAccessException("MainFrame::Run() Member '_pGenericWindowImp' must not be NULL!");
 
-            return CMainFrame_Run(_pGenericWindowImp, IntPtr.Zero); ;
+            return CMainFrame_Run(_pGenericWindowImp, IntPtr.Zero);
         }
 
         /// <summary>
@@ -407,7 +407,7 @@ namespace OgwwWrapper
             if (_pGenericWindowImp == System.IntPtr.Zero)
                 throw new System.MemberAccessException("MainFrame::Run() Member '_pGenericWindowImp' must not be NULL!");
 
-            return CMainFrame_Run(_pGenericWindowImp, lpfnIdleProc); ;
+            return CMainFrame_Run(_pGenericWindowImp, lpfnIdleProc);
         }
 
         /// <summary>

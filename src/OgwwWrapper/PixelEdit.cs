@@ -221,9 +221,7 @@ namespace OgwwWrapper // Manually added namespace entry.
             // Built as given, without normalising: if the terminus lies left of or above the
             // origin, right is smaller than left, e.g. origin (5,7) and terminus (2,3) give a
             // rectangle from 5,7 to 2,3.
-            RECT rcSelection = new RECT(ptOrigin.x, ptOrigin.y, ptTerminus.x, ptTerminus.y);
-
-            return rcSelection;
+            return new RECT(ptOrigin.x, ptOrigin.y, ptTerminus.x, ptTerminus.y);
         }
 
         public POINT GetSelectionTerminus()

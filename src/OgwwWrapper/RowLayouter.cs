@@ -100,7 +100,7 @@ namespace OgwwWrapper
             // destroying the native object.
             this._bDisposed = false;
 
-        }//Construct_A()
+        }//RowLayouter()
 
 
         /// <summary> Returns a valid 'RowLayouter' instance, or NULL if  no window instance could be created. </summary>
