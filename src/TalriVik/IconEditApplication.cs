@@ -27,11 +27,11 @@ namespace TalriVik
         public static void Main(string[] args)
         {
             // Obtain the current process hInstance.
-            System.IntPtr iInstance = Win32.GetModuleHandle(null);
+            System.IntPtr hInstance = Win32.GetModuleHandle(null);
 
             // The singleton is set before Run so GetSingleton works during the message loop, and
             // disposed after Run returns.
-            using (_oSingleton = new IconEditApplication(iInstance))
+            using (_oSingleton = new IconEditApplication(hInstance))
             {
                 _oSingleton.Run();
             }
@@ -62,15 +62,11 @@ namespace TalriVik
 
         public void Run()
         {
-            const int SW_SHOW = 5;
-
-            uint dwMainBackground = IconEditMainFrame.COLOR_WINDOW_BG;
-
             // Field and local refer to the same frame; the using disposes it when the frame's loop
             // ends, then the field is cleared.
-            using (IconEditMainFrame mainFrame = _mainFrame = new IconEditMainFrame(dwMainBackground))
+            using (IconEditMainFrame mainFrame = _mainFrame = new IconEditMainFrame(IconEditMainFrame.COLOR_WINDOW_BG))
             {
-                _mainFrame.Run(SW_SHOW);
+                _mainFrame.Run((int)ShowWindowFlags.SW_SHOW);
             }
             _mainFrame = null;
         }

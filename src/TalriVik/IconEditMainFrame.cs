@@ -95,11 +95,10 @@ namespace TalriVik
         private const int ZOOM_MIN = 1;
         private const int ZOOM_MAX = 16;
 
-        private const uint NCF_PIXELEDIT_MOUSEMOVE      = 512;
-        private const uint NCF_PIXELEDIT_LBUTTONDOWN    = 513;
-        private const uint NCF_COLOR_BTN_DOUBLE_CLICKED = 515;
-        private const int  NCF_IMAGE_BUTTON_RBUTTONUP   = 517;
-        private const uint TB_ENABLEBUTTON              = 0x0401;
+        private const uint NCF_PIXELEDIT_MOUSEMOVE      = (uint)WindowMessages.WM_MOUSEMOVE;
+        private const uint NCF_PIXELEDIT_LBUTTONDOWN    = (uint)WindowMessages.WM_LBUTTONDOWN;
+        private const uint NCF_COLOR_BTN_DOUBLE_CLICKED = (uint)WindowMessages.WM_LBUTTONDBLCLK;
+        private const int  NCF_IMAGE_BUTTON_RBUTTONUP   = (int)WindowMessages.WM_RBUTTONUP;
         /// <summary>
         /// ColorDialog returns this value when the user cancels, so it can never be taken as a real
         /// color.
@@ -157,14 +156,14 @@ namespace TalriVik
                 _hIconSmall = OgwwWrapper.Icon.CreateDDBIconFromBytes(
                       OgwwWrapper.StockIcons.ICO_APPLICATION_Bytes(),
                         OgwwWrapper.StockIcons.ICO_APPLICATION_ByteCount(),
-                          ZOOM_MAX,
-                            ZOOM_MAX,
+                          16,
+                            16,
                               false);
                 _hIconBig   = OgwwWrapper.Icon.CreateDDBIconFromBytes(
                       OgwwWrapper.StockIcons.ICO_APPLICATION_Bytes(),
                         OgwwWrapper.StockIcons.ICO_APPLICATION_ByteCount(),
-                          GEO_IMAGEEDITOR_MINIMUM_WIDTH,
-                            GEO_IMAGEEDITOR_MINIMUM_WIDTH,
+                          32,
+                            32,
                               false);
             }}
             Debug.WriteLine("IconEditMainFrame.Conctructor() ---");
@@ -201,7 +200,7 @@ namespace TalriVik
         public int  Run(int nCmdShow)
         {
             int     nRetRun = -1;
-            String  sVersion = CSystemInfo.GetVersion().ToString();
+            String  sVersion = CSystemInfo.GetVersion();
             String  sWindowClassName = "TalriVikorWindow";
             String  sWindowName = String.Format(CL10n._(
                 "MAINFRAME|Window|Title", "WelbeVan Icon Editor {0}",
@@ -275,8 +274,8 @@ namespace TalriVik
         /// </summary>
         void AddMenuBar(IntPtr hWnd)
         {
-            MenuBar hMenuBar;
-            IntPtr  hBitmap = IntPtr.Zero;
+            MenuBar oMenuBar;
+            IntPtr  hIcon = IntPtr.Zero;
             Menu    oMenu = null;
 
             try
@@ -290,36 +289,36 @@ namespace TalriVik
 
                 // The attached wrapper is disposed at the end; the menu bar itself stays with the
                 // frame.
-                hMenuBar = MenuBar.Attach(GetMenuBarImp());
+                oMenuBar = MenuBar.Attach(GetMenuBarImp());
                 {{
                     //- File
                     oMenu = Menu.ConstructWeakMenu(this);
-                    hMenuBar.AppendMenu(oMenu.GetHandle(), CL10n._(
+                    oMenuBar.AppendMenu(oMenu.GetHandle(), CL10n._(
                       "MAINFRAME|Menu", "&File", "Menu bar item", __FILE__));
                     {{
                         oMenu.AppendMenuEntry(MENU_01_FILE_01_NEW_ID, CL10n._(
                           "MAINFRAME|Menu|File", "&New",
                             "Menu item", __FILE__));
 
-                        hBitmap = OgwwWrapper.Icon.CreateDDBIconFromBytes(
+                        hIcon = OgwwWrapper.Icon.CreateDDBIconFromBytes(
                               OgwwWrapper.StockIcons.ICO_NEW2_13_Bytes(),
                                 OgwwWrapper.StockIcons.ICO_NEW2_13_ByteCount(),
                                   13,
                                     13,
                                       false);
-                        oMenu.SetMenuItemIcon(MENU_01_FILE_01_NEW_ID, hBitmap);
+                        oMenu.SetMenuItemIcon(MENU_01_FILE_01_NEW_ID, hIcon);
 
                         oMenu.AppendMenuEntry(MENU_01_FILE_02_OPEN_ID, CL10n._(
                           "MAINFRAME|Menu|File", "&Open\tCtrl · O",
                             "Menu item", __FILE__));
 
-                        hBitmap = OgwwWrapper.Icon.CreateDDBIconFromBytes(
+                        hIcon = OgwwWrapper.Icon.CreateDDBIconFromBytes(
                               OgwwWrapper.StockIcons.ICO_OPEN2_13_Bytes(),
                                 OgwwWrapper.StockIcons.ICO_OPEN2_13_ByteCount(),
                                   13,
                                     13,
                                       false);
-                        oMenu.SetMenuItemIcon(MENU_01_FILE_02_OPEN_ID, hBitmap);
+                        oMenu.SetMenuItemIcon(MENU_01_FILE_02_OPEN_ID, hIcon);
 
                         oMenu.AppendMenuSeparator();
 
@@ -327,25 +326,25 @@ namespace TalriVik
                           "MAINFRAME|Menu|File", "&Save\tCtrl · S",
                             "Menu item", __FILE__));
 
-                        hBitmap = OgwwWrapper.Icon.CreateDDBIconFromBytes(
+                        hIcon = OgwwWrapper.Icon.CreateDDBIconFromBytes(
                               OgwwWrapper.StockIcons.ICO_SAVE_13_Bytes(),
                                 OgwwWrapper.StockIcons.ICO_SAVE_13_ByteCount(),
                                   13,
                                     13,
                                       false);
-                        oMenu.SetMenuItemIcon(MENU_01_FILE_03_SAVE_ID, hBitmap);
+                        oMenu.SetMenuItemIcon(MENU_01_FILE_03_SAVE_ID, hIcon);
 
                         oMenu.AppendMenuEntry(MENU_01_FILE_04_SAVEAS_ID, CL10n._(
                           "MAINFRAME|Menu|File", "Save &As",
                             "Menu item", __FILE__));
 
-                        hBitmap = OgwwWrapper.Icon.CreateDDBIconFromBytes(
+                        hIcon = OgwwWrapper.Icon.CreateDDBIconFromBytes(
                               OgwwWrapper.StockIcons.ICO_SAVEAS_13_Bytes(),
                                 OgwwWrapper.StockIcons.ICO_SAVEAS_13_ByteCount(),
                                   13,
                                     13,
                                       false);
-                        oMenu.SetMenuItemIcon(MENU_01_FILE_04_SAVEAS_ID, hBitmap);
+                        oMenu.SetMenuItemIcon(MENU_01_FILE_04_SAVEAS_ID, hIcon);
 
                         oMenu.AppendMenuSeparator();
 
@@ -353,26 +352,26 @@ namespace TalriVik
                           "MAINFRAME|Menu|File", "&Quit\tCtrl · Q",
                             "Menu item", __FILE__));
 
-                        hBitmap = OgwwWrapper.Icon.CreateDDBIconFromBytes(
+                        hIcon = OgwwWrapper.Icon.CreateDDBIconFromBytes(
                               OgwwWrapper.StockIcons.ICO_EXIT_13_Bytes(),
                                 OgwwWrapper.StockIcons.ICO_EXIT_13_ByteCount(),
                                   13,
                                     13,
                                       false);
-                        oMenu.SetMenuItemIcon(MENU_01_FILE_0X_QUIT_ID, hBitmap);
+                        oMenu.SetMenuItemIcon(MENU_01_FILE_0X_QUIT_ID, hIcon);
                     }}
                     oMenu = null;
 
                     //- Edit
                     _oWeakEditMenu = Menu.ConstructWeakMenu(this);
-                    hMenuBar.AppendMenu(_oWeakEditMenu.GetHandle(), CL10n._(
+                    oMenuBar.AppendMenu(_oWeakEditMenu.GetHandle(), CL10n._(
                       "MAINFRAME|Menu", "&Edit", "Menu bar item", __FILE__));
                     {{
                         _oWeakEditMenu.AppendMenuEntry(MENU_02_EDIT_02_UNDO_ID, CL10n._(
                           "MAINFRAME|Menu|Edit", "&Undo\tCtrl · z",
                             "Menu item", __FILE__));
 
-                        hBitmap = OgwwWrapper.Icon.CreateDDBIconFromBytes(
+                        hIcon = OgwwWrapper.Icon.CreateDDBIconFromBytes(
                               OgwwWrapper.StockIcons.ICO_UNDO_13_Bytes(),
                                 OgwwWrapper.StockIcons.ICO_UNDO_13_ByteCount(),
                                   13,
@@ -380,8 +379,8 @@ namespace TalriVik
                                       false);
                         // The grayscale copy supplies the look of the item when it is disabled.
                         _oWeakEditMenu.SetMenuItemIcon(MENU_02_EDIT_02_UNDO_ID,
-                          hBitmap,
-                            OgwwWrapper.Icon.CreateGrayscaleIcon(hBitmap));
+                          hIcon,
+                            OgwwWrapper.Icon.CreateGrayscaleIcon(hIcon));
 
                         // Undo and Redo start disabled. UpdateUndoRedoUI enables them once the
                         // pixel edit has undo or redo history.
@@ -391,15 +390,15 @@ namespace TalriVik
                           "MAINFRAME|Menu|Edit", "&Redo\tCtrl · y",
                             "Menu item", __FILE__));
 
-                        hBitmap = OgwwWrapper.Icon.CreateDDBIconFromBytes(
+                        hIcon = OgwwWrapper.Icon.CreateDDBIconFromBytes(
                               OgwwWrapper.StockIcons.ICO_REDO_13_Bytes(),
                                 OgwwWrapper.StockIcons.ICO_REDO_13_ByteCount(),
                                   13,
                                     13,
                                       false);
                         _oWeakEditMenu.SetMenuItemIcon(MENU_02_EDIT_01_REDO_ID,
-                          hBitmap,
-                            OgwwWrapper.Icon.CreateGrayscaleIcon(hBitmap));
+                          hIcon,
+                            OgwwWrapper.Icon.CreateGrayscaleIcon(hIcon));
 
                         _oWeakEditMenu.EnableMenuItem(MENU_02_EDIT_01_REDO_ID, Win32.MF_DISABLED);
 
@@ -409,67 +408,67 @@ namespace TalriVik
                           "MAINFRAME|Menu|Edit", "&Copy\tCtrl · c",
                             "Menu item", __FILE__));
 
-                        hBitmap = OgwwWrapper.Icon.CreateDDBIconFromBytes(
+                        hIcon = OgwwWrapper.Icon.CreateDDBIconFromBytes(
                               OgwwWrapper.StockIcons.ICO_COPY_13_Bytes(),
                                 OgwwWrapper.StockIcons.ICO_COPY_13_ByteCount(),
                                   13,
                                     13,
                                       false);
                         _oWeakEditMenu.SetMenuItemIcon(MENU_02_EDIT_03_COPY_ID,
-                          hBitmap,OgwwWrapper.Icon.CreateGrayscaleIcon(hBitmap));
+                          hIcon,OgwwWrapper.Icon.CreateGrayscaleIcon(hIcon));
 
                         _oWeakEditMenu.AppendMenuEntry(MENU_02_EDIT_04_PASTE_ID, CL10n._(
                           "MAINFRAME|Menu|Edit", "&Paste\tCtrl · v",
                             "Menu item", __FILE__));
 
-                        hBitmap = OgwwWrapper.Icon.CreateDDBIconFromBytes(
+                        hIcon = OgwwWrapper.Icon.CreateDDBIconFromBytes(
                               OgwwWrapper.StockIcons.ICO_PASTE_13_Bytes(),
                                 OgwwWrapper.StockIcons.ICO_PASTE_13_ByteCount(),
                                   13,
                                     13,
                                       false);
                         _oWeakEditMenu.SetMenuItemIcon(MENU_02_EDIT_04_PASTE_ID,
-                          hBitmap,OgwwWrapper.Icon.CreateGrayscaleIcon(hBitmap));
+                          hIcon,OgwwWrapper.Icon.CreateGrayscaleIcon(hIcon));
                     }}
 
                     //- View
                     oMenu = Menu.ConstructWeakMenu(this);
-                    hMenuBar.AppendMenu(oMenu.GetHandle(), CL10n._(
+                    oMenuBar.AppendMenu(oMenu.GetHandle(), CL10n._(
                       "MAINFRAME|Menu", "Vie&w", "Menu bar item", __FILE__));
                     {{
                         oMenu.AppendMenuEntry(MENU_03_VIEW_01_ZOOMIN_ID, CL10n._(
                           "MAINFRAME|Menu|View", "Zoom &In\tCtrl · +",
                             "Menu item", __FILE__));
 
-                        hBitmap = OgwwWrapper.Icon.CreateDDBIconFromBytes(
+                        hIcon = OgwwWrapper.Icon.CreateDDBIconFromBytes(
                               OgwwWrapper.StockIcons.ICO_ZOOMIN_13_Bytes(),
                                 OgwwWrapper.StockIcons.ICO_ZOOMIN_13_ByteCount(),
                                   13,
                                     13,
                                       false);
                         oMenu.SetMenuItemIcon(MENU_03_VIEW_01_ZOOMIN_ID,
-                          hBitmap,
-                            OgwwWrapper.Icon.CreateGrayscaleIcon(hBitmap));
+                          hIcon,
+                            OgwwWrapper.Icon.CreateGrayscaleIcon(hIcon));
 
                         oMenu.AppendMenuEntry(MENU_03_VIEW_02_ZOOMOUT_ID, CL10n._(
                           "MAINFRAME|Menu|View", "Zoom &Out\tCtrl · -",
                             "Menu item", __FILE__));
 
-                        hBitmap = OgwwWrapper.Icon.CreateDDBIconFromBytes(
+                        hIcon = OgwwWrapper.Icon.CreateDDBIconFromBytes(
                               OgwwWrapper.StockIcons.ICO_ZOOMOUT_13_Bytes(),
                                 OgwwWrapper.StockIcons.ICO_ZOOMOUT_13_ByteCount(),
                                   13,
                                     13,
                                       false);
                         oMenu.SetMenuItemIcon(MENU_03_VIEW_02_ZOOMOUT_ID,
-                          hBitmap,
-                            OgwwWrapper.Icon.CreateGrayscaleIcon(hBitmap));
+                          hIcon,
+                            OgwwWrapper.Icon.CreateGrayscaleIcon(hIcon));
                     }}
                     oMenu = null;
 
                     //- Tool
                     _oWeakToolMenu = OgwwWrapper.Menu.ConstructWeakMenu(this);
-                    hMenuBar.AppendMenu(_oWeakToolMenu.GetHandle(), CL10n._(
+                    oMenuBar.AppendMenu(_oWeakToolMenu.GetHandle(), CL10n._(
                       "MAINFRAME|Menu", "&Tool", "Menu bar item", __FILE__));
                     {{
                         _oWeakToolMenu.AppendMenuEntry(MENU_04_TOOL_01_PEN_ID, CL10n._(
@@ -500,7 +499,7 @@ namespace TalriVik
                     }}
 
                     //- ?
-                    hMenuBar.AppendEntry(MENU_05_HELP_ID, CL10n._(
+                    oMenuBar.AppendEntry(MENU_05_HELP_ID, CL10n._(
                       "MAINFRAME|Menu", "&?",
                         "Menu bar item", __FILE__));
 
@@ -509,8 +508,8 @@ namespace TalriVik
                     ApplyMenuBarForHwnd(hWnd);
 
                 }}
-                hMenuBar.Dispose();
-                hMenuBar = null;
+                oMenuBar.Dispose();
+                oMenuBar = null;
             }
             catch (Exception oException)
             {
@@ -528,7 +527,7 @@ namespace TalriVik
             float[] fSegments = new float[]{0.15F, 0.15F, 0.5F, 0.3F};
             _oWeakStatusBar = CreateRegisterAndApplyStatusBar(
                   hWnd,
-                      GEO_IMAGEPICKER_WIDTH,
+                      (int)CTRL_01_STATUS_BAR_ID,
                         4,
                           fSegments);
 
@@ -1202,10 +1201,10 @@ namespace TalriVik
 
                     oWeakButtonOwnerdraw.SetText(sText);
 
-                    IntPtr  hBitmap = OgwwWrapper.Icon.CreateDDBIconFromImage(hIconData, true);
-                    if (hBitmap != IntPtr.Zero)
+                    IntPtr  hIcon = OgwwWrapper.Icon.CreateDDBIconFromImage(hIconData, true);
+                    if (hIcon != IntPtr.Zero)
                     {
-                        oWeakButtonOwnerdraw.SetIcon(hBitmap, false);
+                        oWeakButtonOwnerdraw.SetIcon(hIcon, false);
                     }
                     aWeakImageButtonArray[i] = oWeakButtonOwnerdraw.GetWeakImp();
                     oWeakButtonOwnerdraw.Dispose();
@@ -1467,7 +1466,7 @@ namespace TalriVik
                             // Request overwriting existing files.
                             String  sMessage = "Do you want to override the existing file?";
                             String  sTitle = "File already exists";
-                            if ((int) Wnd.MessageBox(
+                            if (Wnd.MessageBox(
                                           GetHWnd(),
                                             sMessage,
                                               sTitle,
@@ -1640,11 +1639,11 @@ namespace TalriVik
                         if (iZoom >= ZOOM_MAX)
                         {
                             oMenuBar.EnableMenuItem(MENU_03_VIEW_01_ZOOMIN_ID, Win32.MF_GRAYED);
-                            Win32.SendMessage(GetHToolBar(), (WindowMessages)TB_ENABLEBUTTON, MENU_03_VIEW_01_ZOOMIN_ID, Win32.FALSE);
+                            Win32.SendMessage(GetHToolBar(), (WindowMessages)ToolBarFlags.TB_ENABLEBUTTON, MENU_03_VIEW_01_ZOOMIN_ID, Win32.FALSE);
                         }
                         oMenuBar.EnableMenuItem(MENU_03_VIEW_02_ZOOMOUT_ID, Win32.MF_ENABLED);
                         oMenuBar.Dispose();
-                        Win32.SendMessage(GetHToolBar(), (WindowMessages)TB_ENABLEBUTTON, MENU_03_VIEW_02_ZOOMOUT_ID, Win32.TRUE);
+                        Win32.SendMessage(GetHToolBar(), (WindowMessages)ToolBarFlags.TB_ENABLEBUTTON, MENU_03_VIEW_02_ZOOMOUT_ID, Win32.TRUE);
                     }
                     break;
 
@@ -1661,11 +1660,11 @@ namespace TalriVik
                         if (iZoom <= ZOOM_MIN)
                         {
                             oMenuBar.EnableMenuItem(MENU_03_VIEW_02_ZOOMOUT_ID, Win32.MF_GRAYED);
-                            Win32.SendMessage(GetHToolBar(), (WindowMessages)TB_ENABLEBUTTON, MENU_03_VIEW_02_ZOOMOUT_ID, Win32.FALSE);
+                            Win32.SendMessage(GetHToolBar(), (WindowMessages)ToolBarFlags.TB_ENABLEBUTTON, MENU_03_VIEW_02_ZOOMOUT_ID, Win32.FALSE);
                         }
                         oMenuBar.EnableMenuItem(MENU_03_VIEW_01_ZOOMIN_ID, Win32.MF_ENABLED);
                         oMenuBar.Dispose();
-                        Win32.SendMessage(GetHToolBar(), (WindowMessages)TB_ENABLEBUTTON, MENU_03_VIEW_01_ZOOMIN_ID, Win32.TRUE);
+                        Win32.SendMessage(GetHToolBar(), (WindowMessages)ToolBarFlags.TB_ENABLEBUTTON, MENU_03_VIEW_01_ZOOMIN_ID, Win32.TRUE);
                     }
                     break;
 
@@ -1966,15 +1965,15 @@ namespace TalriVik
             else
             {
                 // Maps the button ID back to the image index: 902 -> 0, 903 -> 1.
-                ushort  oldIndex = (ushort)(low16bits - IMAGE_BUTTON_02_FIRST_ID);
+                ushort  newIndex = (ushort)(low16bits - IMAGE_BUTTON_02_FIRST_ID);
 
-                if (oldIndex <= _oUniqueCurrentIcon.GetImageCount())
+                if (newIndex <= _oUniqueCurrentIcon.GetImageCount())
                 {
                     // Remember former color counts.
                     int    iOldColorCount = _oUniqueCurrentIcon.GetImageColorTableColorCount(_oUniqueCurrentIcon.GetActiveImageIndex());
-                    int    iNewColorCount = _oUniqueCurrentIcon.GetImageColorTableColorCount(oldIndex);
+                    int    iNewColorCount = _oUniqueCurrentIcon.GetImageColorTableColorCount(newIndex);
                     // Change former image.
-                    if (_oUniqueCurrentIcon.SetActiveImageIndex(oldIndex))
+                    if (_oUniqueCurrentIcon.SetActiveImageIndex(newIndex))
                     {
                         // Buttons are not rebuilt; the picker is rebuilt only if the color count
                         // differs.
@@ -1998,14 +1997,14 @@ namespace TalriVik
             {
                 return;
             }
-            PixelEdit.NOTIFYFROMPIXELEDIT rNseNotify = (PixelEdit.NOTIFYFROMPIXELEDIT)Marshal.PtrToStructure(
+            PixelEdit.NOTIFYFROMPIXELEDIT oNotify = (PixelEdit.NOTIFYFROMPIXELEDIT)Marshal.PtrToStructure(
                 (IntPtr)lParam,
                 typeof(PixelEdit.NOTIFYFROMPIXELEDIT));
 
             int colorCount = _oUniqueCurrentIcon.GetImageColorTableColorCount(
                       _oUniqueCurrentIcon.GetActiveImageIndex());
-            if (( rNseNotify.aNMHDR.code == NCF_PIXELEDIT_LBUTTONDOWN ) ||
-                ( rNseNotify.aNMHDR.code == NCF_PIXELEDIT_MOUSEMOVE  ))
+            if (( oNotify.aNMHDR.code == NCF_PIXELEDIT_LBUTTONDOWN ) ||
+                ( oNotify.aNMHDR.code == NCF_PIXELEDIT_MOUSEMOVE  ))
             {
                 uint selectedColorIndex = 0;
                 bool bMask = false;
@@ -2017,24 +2016,24 @@ namespace TalriVik
                     bMask = ( _uiSelectedTool == MENU_04_TOOL_02_ERAZER_ID ) ? true : false;
                     // Only the button press records an undo step. Mouse-move strokes are painted
                     // without their own undo entries.
-                    bool  bNoUndo = ( rNseNotify.aNMHDR.code == NCF_PIXELEDIT_MOUSEMOVE );
-                    if (_oWeakPixelEdit.SetPixel(rNseNotify.nCol, rNseNotify.nRow, selectedColorIndex, bMask, bNoUndo))
+                    bool  bNoUndo = ( oNotify.aNMHDR.code == NCF_PIXELEDIT_MOUSEMOVE );
+                    if (_oWeakPixelEdit.SetPixel(oNotify.nCol, oNotify.nRow, selectedColorIndex, bMask, bNoUndo))
                     {
-                        Win32.InvalidateRect(rNseNotify.aNMHDR.hwndFrom, IntPtr.Zero, Win32.TRUE);
+                        Win32.InvalidateRect(oNotify.aNMHDR.hwndFrom, IntPtr.Zero, Win32.TRUE);
                     }
                 }
                 if (_uiSelectedTool == MENU_04_TOOL_03_FILL_ID)
                 {
                     selectedColorIndex = _oUniqueCurrentIcon.GetSelectedColor();
                     bMask = ( _uiSelectedTool == MENU_04_TOOL_02_ERAZER_ID ) ? true : false;
-                    if (_oWeakPixelEdit.Fill(rNseNotify.nCol, rNseNotify.nRow, selectedColorIndex))
+                    if (_oWeakPixelEdit.Fill(oNotify.nCol, oNotify.nRow, selectedColorIndex))
                     {
-                        Win32.InvalidateRect(rNseNotify.aNMHDR.hwndFrom, IntPtr.Zero, Win32.TRUE);
+                        Win32.InvalidateRect(oNotify.aNMHDR.hwndFrom, IntPtr.Zero, Win32.TRUE);
                     }
                 }
                 // Reads the pixel after any edit, so the pipette and status bar show its resulting
                 // color and mask.
-                _oWeakPixelEdit.GetPixel(rNseNotify.nCol, rNseNotify.nRow, out selectedColorIndex, out bMask);
+                _oWeakPixelEdit.GetPixel(oNotify.nCol, oNotify.nRow, out selectedColorIndex, out bMask);
                 if (_uiSelectedTool == MENU_04_TOOL_04_PIPETTE_ID)
                 {
                     //- Change the selected color, but only for 16 and 256 colors/icon.
@@ -2045,24 +2044,24 @@ namespace TalriVik
                             _oWeakColorPicker.SetActiveColorIndex(selectedColorIndex);
                             Win32.InvalidateRect(_oWeakColorPicker.GetHWnd(), IntPtr.Zero, Win32.TRUE);
                         }
-                        OnColorButtonSelected((uint)wParam);
+                        OnColorButtonSelected(wParam);
                     }
                 }
 
                 if (_uiSelectedTool == MENU_04_TOOL_05_SELECT_ID)
                 {
-                    if (rNseNotify.aNMHDR.code == NCF_PIXELEDIT_LBUTTONDOWN)
+                    if (oNotify.aNMHDR.code == NCF_PIXELEDIT_LBUTTONDOWN)
                     {
-                        if (_oWeakPixelEdit.SetSelectionOrigin(rNseNotify.nCol, rNseNotify.nRow))
+                        if (_oWeakPixelEdit.SetSelectionOrigin(oNotify.nCol, oNotify.nRow))
                         {
-                            Win32.InvalidateRect(rNseNotify.aNMHDR.hwndFrom, IntPtr.Zero, Win32.TRUE);
+                            Win32.InvalidateRect(oNotify.aNMHDR.hwndFrom, IntPtr.Zero, Win32.TRUE);
                         }
                     }
                     else
                     {
-                        if (_oWeakPixelEdit.SetSelectionTerminus(rNseNotify.nCol, rNseNotify.nRow))
+                        if (_oWeakPixelEdit.SetSelectionTerminus(oNotify.nCol, oNotify.nRow))
                         {
-                            Win32.InvalidateRect(rNseNotify.aNMHDR.hwndFrom, IntPtr.Zero, Win32.TRUE);
+                            Win32.InvalidateRect(oNotify.aNMHDR.hwndFrom, IntPtr.Zero, Win32.TRUE);
                         }
                     }
                     RECT rect = _oWeakPixelEdit.GetSelectionRectangle();
@@ -2076,21 +2075,20 @@ namespace TalriVik
                     }
                 }
 
-                String  sText = String.Format("X: {0:D3}", rNseNotify.nCol);
+                String  sText = String.Format("X: {0:D3}", oNotify.nCol);
                 _oWeakStatusBar.SetText(0, sText);
-                sText = String.Format("Y: {0:D3}", rNseNotify.nRow);
+                sText = String.Format("Y: {0:D3}", oNotify.nRow);
                 _oWeakStatusBar.SetText(1, sText);
                 if (( colorCount == 16 ) || ( colorCount == 256 ))
                 {
-                    // Unpacks 0xAARRGGBB. For 0x00FF8040 this shows R/G/B 255/128/064. The
-                    // (ushort) cast keeps the bits for G before the byte cast.
+                    // Unpacks 0xAARRGGBB. For 0x00FF8040 this shows R/G/B 255/128/064.
                     uint colorAARRGGBB = _oWeakPixelEdit.GetColorTableAARRGGBB((int)selectedColorIndex);
 
                     sText = String.Format("Color: {0:D3}  |  R/G/B: {1:D3}/{2:D3}/{3:D3}",
-                      (int)selectedColorIndex,
-                        (int)(byte)(colorAARRGGBB >> 16),
-                          (int)(byte)((ushort)colorAARRGGBB >> 8),
-                            (int)(byte)colorAARRGGBB);
+                      selectedColorIndex,
+                        (byte)(colorAARRGGBB >> 16),
+                          (byte)(colorAARRGGBB >> 8),
+                            (byte)colorAARRGGBB);
 
                     _oWeakStatusBar.SetText(2, sText);
                 }
@@ -2099,9 +2097,9 @@ namespace TalriVik
                     // For images without a 16- or 256-color palette, the value read from the pixel
                     // is treated directly as a packed RGB color.
                     sText = String.Format("R/G/B: {0:D3}/{1:D3}/{2:D3}",
-                      (int)(byte)(selectedColorIndex >> 16),
-                        (int)(byte)((ushort)selectedColorIndex >> 8),
-                          (int)(byte)selectedColorIndex);
+                      (byte)(selectedColorIndex >> 16),
+                        (byte)(selectedColorIndex >> 8),
+                          (byte)selectedColorIndex);
 
                     _oWeakStatusBar.SetText(2, sText);
                 }
@@ -2117,25 +2115,25 @@ namespace TalriVik
         /// </summary>
         void OnResizeButtonSelected(uint wParam)
         {
-            SelectionResizehDlg oUniqueSchalingDlg =
+            SelectionResizehDlg oUniqueScalingDlg =
                 SelectionResizehDlg.ConstructUniqueScaleDialog(GetHWnd(),
                   CL10n._("DIALOG|ResizeSselection", "Resize selection", "Title", __FILE__),
                     new SIZES(210, 80),
                       15);
 
             //Call the dialog visible => modal
-            if (oUniqueSchalingDlg.Run(true) == Win32.IDOK)
+            if (oUniqueScalingDlg.Run(true) == Win32.IDOK)
             {
 
-                ushort  uiScale = oUniqueSchalingDlg.GetScale();
+                ushort  wScale = oUniqueScalingDlg.GetScale();
 
-                if (_oWeakPixelEdit.ScaleSelection(uiScale))
+                if (_oWeakPixelEdit.ScaleSelection(wScale))
                 {
                     Win32.InvalidateRect(_oWeakPixelEdit.GetHWnd(), IntPtr.Zero, Win32.TRUE);
                     UpdateUndoRedoUI();
                 }
             }
-            oUniqueSchalingDlg.Dispose();
+            oUniqueScalingDlg.Dispose();
             return;
         }
 
@@ -2145,7 +2143,7 @@ namespace TalriVik
         /// </summary>
         void OnToolButtonSelected(uint wParam)
         {
-            uint  newToolIndex = (uint)wParam;
+            uint  newToolIndex = wParam;
 
             _oWeakToolMenu.CheckMenuItem(MENU_04_TOOL_01_PEN_ID     , ( newToolIndex == MENU_04_TOOL_01_PEN_ID     ) ? true : false);
             _oWeakToolMenu.CheckMenuItem(MENU_04_TOOL_02_ERAZER_ID  , ( newToolIndex == MENU_04_TOOL_02_ERAZER_ID  ) ? true : false);
@@ -2390,7 +2388,7 @@ namespace TalriVik
                                 // carries the notification code as lParam, so the shortcut menu
                                 // opens after this notification returns.
                                 OnCommand(wParam, lParam);
-                                Win32.PostMessage((IntPtr)hWnd, WindowMessages.WM_COMMAND, wParam, NCF_IMAGE_BUTTON_RBUTTONUP);
+                                Win32.PostMessage(hWnd, WindowMessages.WM_COMMAND, wParam, NCF_IMAGE_BUTTON_RBUTTONUP);
                             }
                         }
                         catch (Exception oExc)
