@@ -12,29 +12,29 @@ namespace TalriVik
 	/// </summary>
 	public class ImageSizeAndDepthDlg : OgwwWrapper.Dialog
 	{
-		public const ushort DEPTH_016 = (ushort)(201);
-		public const ushort DEPTH_256 = (ushort)(202);
+		public const ushort DEPTH_016 = 201;
+		public const ushort DEPTH_256 = 202;
 		/// <summary>
 		/// Shares the value 201 with DEPTH_016, so the colour depth group box and the first depth
 		/// radio button end up with the same control ID.
 		/// </summary>
-		public const ushort DEPTH_GROUP = (ushort)(201);
-		public const ushort SIZE_08x08 = (ushort)(101);
-		public const ushort SIZE_13x13 = (ushort)(102);
-		public const ushort SIZE_16x16 = (ushort)(103);
-		public const ushort SIZE_24x24 = (ushort)(104);
-		public const ushort SIZE_32x32 = (ushort)(105);
-		public const ushort SIZE_48x48 = (ushort)(106);
-		public const ushort SIZE_CUST = (ushort)(107);
+		public const ushort DEPTH_GROUP = 201;
+		public const ushort SIZE_08x08 = 101;
+		public const ushort SIZE_13x13 = 102;
+		public const ushort SIZE_16x16 = 103;
+		public const ushort SIZE_24x24 = 104;
+		public const ushort SIZE_32x32 = 105;
+		public const ushort SIZE_48x48 = 106;
+		public const ushort SIZE_CUST = 107;
 		/// <summary>
 		/// The size radio buttons use IDs 101 to 107 in a row, because OnDestroy and
 		/// CheckRadioButton both walk the range SIZE_08x08..SIZE_CUST.
 		/// </summary>
-		public const ushort SIZE_GROUP = (ushort)(100);
-		public const ushort SIZE_HEIGHT = (ushort)(110);
-		public const ushort SIZE_HPX = (ushort)(111);
-		public const ushort SIZE_WIDTH = (ushort)(108);
-		public const ushort SIZE_WPX = (ushort)(109);
+		public const ushort SIZE_GROUP = 100;
+		public const ushort SIZE_HEIGHT = 110;
+		public const ushort SIZE_HPX = 111;
+		public const ushort SIZE_WIDTH = 108;
+		public const ushort SIZE_WPX = 109;
 
 		/// <summary>
 		/// Zero-terminated byte string passed to CL10n._ along with each text to look up.
@@ -59,9 +59,7 @@ namespace TalriVik
 			{
 				IntPtr lpDlgImp = ConstructDialogImp(hWndParent, wszDialogTitle, sizesInitialSize, crBgColor);
 
-				ImageSizeAndDepthDlg oDlgNew = new ImageSizeAndDepthDlg(lpDlgImp, true);
-
-				return oDlgNew;
+				return new ImageSizeAndDepthDlg(lpDlgImp, true);
 			}
 			catch (Exception e)
 			{
@@ -95,7 +93,7 @@ namespace TalriVik
 					if (GetSingleton() != null)
 						GetSingleton().OnDestroy(hDlg, wParam, lParam);
 
-					return (int)Win32.TRUE;
+					return Win32.TRUE;
 				}
 				case (uint)WindowMessages.WM_INITDIALOG:
 				{
@@ -106,11 +104,11 @@ namespace TalriVik
 					// the user cannot change it.
 					Win32.CheckRadioButton(hDlg, DEPTH_016, DEPTH_256, DEPTH_016);
 
-					return (int)Win32.TRUE;
+					return Win32.TRUE;
 				}
 			}
 
-			return (int)Win32.TRUE;
+			return Win32.TRUE;
 		}
 
 
@@ -124,10 +122,10 @@ namespace TalriVik
 
 		private ImageSizeAndDepthDlg()
 		{
-			_wSelectedSizeRadioButton = (ushort)(0);
+			_wSelectedSizeRadioButton = 0;
 			_sizeTypedCustomImageSize = new OgwwWrapper.SIZE(16, 16);
 			_sizeSelectedNewImageSize = new OgwwWrapper.SIZE(16, 16);
-			_wSelectedImageDepth = (ushort)(16);
+			_wSelectedImageDepth = 16;
 
 			// The static procedure can only find this instance if it is stored here.
 			_oSingleton = this;
@@ -143,10 +141,10 @@ namespace TalriVik
 		private ImageSizeAndDepthDlg(IntPtr pDialogImp, bool bHoldsImpAsUnique)
 			: base(pDialogImp, bHoldsImpAsUnique)
 		{
-			_wSelectedSizeRadioButton = (ushort)(0);
+			_wSelectedSizeRadioButton = 0;
 			_sizeTypedCustomImageSize = new OgwwWrapper.SIZE(16, 16);
 			_sizeSelectedNewImageSize = new OgwwWrapper.SIZE(16, 16);
-			_wSelectedImageDepth = (ushort)(16);
+			_wSelectedImageDepth = 16;
 
 			_oSingleton = this;
 
@@ -157,7 +155,7 @@ namespace TalriVik
 			short bBorder = 5;
 			short cyDefBtn = 14;
 
-			OgwwWrapper.SIZES sizesDialogInitalSize = GetInitialSize();
+			OgwwWrapper.SIZES sizesDialogInitialSize = GetInitialSize();
 
 			// ====
 
@@ -165,49 +163,47 @@ namespace TalriVik
 
 			// The size group is a fixed 144 units wide. Example: a dialog 175 high gives a group
 			// 175 - 15 - 14 = 146 high.
-			OgwwWrapper.SIZES sz = new OgwwWrapper.SIZES(144, (short)(sizesDialogInitalSize.cy - 3 * bBorder - cyDefBtn));
+			OgwwWrapper.SIZES sz = new OgwwWrapper.SIZES(144, (short)(sizesDialogInitialSize.cy - 3 * bBorder - cyDefBtn));
 
-			uint idAlloc = (uint)WindowStyles.WS_CHILD | (uint)WindowStyles.WS_VISIBLE;
+			uint dwChildStyle = (uint)WindowStyles.WS_CHILD | (uint)WindowStyles.WS_VISIBLE;
 
-			// IDs 2, 1 and 9 are the standard IDCANCEL, IDOK and IDHELP dialog results, as listed
-			// in MessageBoxFlags.
-			AddControl(idAlloc | (uint)ButtonStyle.BS_PUSHBUTTON |                                             (uint)WindowStyles.WS_TABSTOP, (uint)WindowStyles_Ex.WS_EX_LEFT,
-				(short)(sizesDialogInitalSize.cx - 1 * bBorder - 50), (short)(sizesDialogInitalSize.cy - cyDefBtn - 1 * bBorder),  50, cyDefBtn, 2, 128, CL10n._("DIALOG|AddImage", "&Cancel", "Button", __FILE__), 0);
-			AddControl(idAlloc | (uint)ButtonStyle.BS_DEFPUSHBUTTON |                                          (uint)WindowStyles.WS_TABSTOP, (uint)WindowStyles_Ex.WS_EX_LEFT,
-				(short)(sizesDialogInitalSize.cx - 2 * bBorder - 50 - 50), (short)(sizesDialogInitalSize.cy - cyDefBtn - 1 * bBorder),  50, cyDefBtn, 1, 128, CL10n._("DIALOG|AddImage", "&OK", "Button", __FILE__), 0);
-			AddControl(idAlloc | (uint)ButtonStyle.BS_PUSHBUTTON |                                                          (uint)WindowStyles.WS_TABSTOP, (uint)WindowStyles_Ex.WS_EX_LEFT,
-				(short)(1 * bBorder), (short)(sizesDialogInitalSize.cy - cyDefBtn - 1 * bBorder),  50, cyDefBtn, 9, 128, CL10n._("DIALOG|AddImage", "&Help", "Button", __FILE__), 0);
+			AddControl(dwChildStyle | (uint)ButtonStyle.BS_PUSHBUTTON |                                             (uint)WindowStyles.WS_TABSTOP, (uint)WindowStyles_Ex.WS_EX_LEFT,
+				(short)(sizesDialogInitialSize.cx - 1 * bBorder - 50), (short)(sizesDialogInitialSize.cy - cyDefBtn - 1 * bBorder),  50, cyDefBtn, (ushort)MessageBoxFlags.IDCANCEL, ITEM_CLASS_BUTTON, CL10n._("DIALOG|AddImage", "&Cancel", "Button", __FILE__), ITEM_FLAG_NONE);
+			AddControl(dwChildStyle | (uint)ButtonStyle.BS_DEFPUSHBUTTON |                                          (uint)WindowStyles.WS_TABSTOP, (uint)WindowStyles_Ex.WS_EX_LEFT,
+				(short)(sizesDialogInitialSize.cx - 2 * bBorder - 50 - 50), (short)(sizesDialogInitialSize.cy - cyDefBtn - 1 * bBorder),  50, cyDefBtn, (ushort)MessageBoxFlags.IDOK, ITEM_CLASS_BUTTON, CL10n._("DIALOG|AddImage", "&OK", "Button", __FILE__), ITEM_FLAG_NONE);
+			AddControl(dwChildStyle | (uint)ButtonStyle.BS_PUSHBUTTON |                                                          (uint)WindowStyles.WS_TABSTOP, (uint)WindowStyles_Ex.WS_EX_LEFT,
+				(short)(1 * bBorder), (short)(sizesDialogInitialSize.cy - cyDefBtn - 1 * bBorder),  50, cyDefBtn, (ushort)MessageBoxFlags.IDHELP, ITEM_CLASS_BUTTON, CL10n._("DIALOG|AddImage", "&Help", "Button", __FILE__), ITEM_FLAG_NONE);
 
 			// ====
 
-			AddControl(idAlloc | (uint)ButtonStyle.BS_GROUPBOX | 0 | (uint)WindowStyles.WS_GROUP, 0,
-				(short)(pt.x), (short)(pt.y),  (short)(sz.cx), (short)(sz.cy), SIZE_GROUP, 128, CL10n._("DIALOG|AddImage", "Icon size", "Icon size group", __FILE__), 0);
+			AddControl(dwChildStyle | (uint)ButtonStyle.BS_GROUPBOX | 0 | (uint)WindowStyles.WS_GROUP, 0,
+				pt.x, pt.y,  sz.cx, sz.cy, SIZE_GROUP, ITEM_CLASS_BUTTON, CL10n._("DIALOG|AddImage", "Icon size", "Icon size group", __FILE__), ITEM_FLAG_NONE);
 			// Only the first radio button carries WS_TABSTOP, so Tab lands on the group once and
 			// the arrow keys move within it.
-			AddControl(idAlloc | (uint)ButtonStyle.BS_AUTORADIOBUTTON | 0 | (uint)WindowStyles.WS_TABSTOP,                                                                                       0,
-				(short)(pt.x + 1 * bBorder), (short)(pt.y + 7),  (short)(sz.cx - 2 * bBorder), (short)(cyDefBtn + 2), SIZE_08x08, 128, "08px * 08px", 0);
-			AddControl(idAlloc | (uint)ButtonStyle.BS_AUTORADIOBUTTON | 0 | 0,                                                                                                                       0,
-				(short)(pt.x + 1 * bBorder), (short)(pt.y + 7 + 1 * cyDefBtn),  (short)(sz.cx - 2 * bBorder), (short)(cyDefBtn + 2), SIZE_13x13, 128, "13px * 13px (menu icon)", 0);
-			AddControl(idAlloc | (uint)ButtonStyle.BS_AUTORADIOBUTTON | 0 | 0,                                                                                                                       0,
-				(short)(pt.x + 1 * bBorder), (short)(pt.y + 7 + 2 * cyDefBtn),  (short)(sz.cx - 2 * bBorder), (short)(cyDefBtn + 2), SIZE_16x16, 128, "16px * 16px (tool bar icon)", 1);
-			AddControl(idAlloc | (uint)ButtonStyle.BS_AUTORADIOBUTTON | 0 | 0,                                                                                                                       0,
-				(short)(pt.x + 1 * bBorder), (short)(pt.y + 7 + 3 * cyDefBtn),  (short)(sz.cx - 2 * bBorder), (short)(cyDefBtn + 2), SIZE_24x24, 128, "24px * 24px", 0);
-			AddControl(idAlloc | (uint)ButtonStyle.BS_AUTORADIOBUTTON | 0 | 0,                                                                                                                       0,
-				(short)(pt.x + 1 * bBorder), (short)(pt.y + 7 + 4 * cyDefBtn),  (short)(sz.cx - 2 * bBorder), (short)(cyDefBtn + 2), SIZE_32x32, 128, "32px * 32px", 0);
-			AddControl(idAlloc | (uint)ButtonStyle.BS_AUTORADIOBUTTON | 0 | 0,                                                                                                                       0,
-				(short)(pt.x + 1 * bBorder), (short)(pt.y + 7 + 5 * cyDefBtn),  (short)(sz.cx - 2 * bBorder), (short)(cyDefBtn + 2), SIZE_48x48, 128, "48px * 48px", 0);
-			AddControl(idAlloc | (uint)ButtonStyle.BS_AUTORADIOBUTTON | 0 | 0,                                                                                                                       0,
-				(short)(pt.x + 1 * bBorder), (short)(pt.y + 7 + 6 * cyDefBtn),  45, 16, SIZE_CUST, 128, CL10n._("DIALOG|AddImage", "Custom", "Icon size group", __FILE__), 0);
+			AddControl(dwChildStyle | (uint)ButtonStyle.BS_AUTORADIOBUTTON | 0 | (uint)WindowStyles.WS_TABSTOP,                                                                                       0,
+				(short)(pt.x + 1 * bBorder), (short)(pt.y + 7),  (short)(sz.cx - 2 * bBorder), (short)(cyDefBtn + 2), SIZE_08x08, ITEM_CLASS_BUTTON, "08px * 08px", ITEM_FLAG_NONE);
+			AddControl(dwChildStyle | (uint)ButtonStyle.BS_AUTORADIOBUTTON | 0 | 0,                                                                                                                       0,
+				(short)(pt.x + 1 * bBorder), (short)(pt.y + 7 + 1 * cyDefBtn),  (short)(sz.cx - 2 * bBorder), (short)(cyDefBtn + 2), SIZE_13x13, ITEM_CLASS_BUTTON, "13px * 13px (menu icon)", ITEM_FLAG_NONE);
+			AddControl(dwChildStyle | (uint)ButtonStyle.BS_AUTORADIOBUTTON | 0 | 0,                                                                                                                       0,
+				(short)(pt.x + 1 * bBorder), (short)(pt.y + 7 + 2 * cyDefBtn),  (short)(sz.cx - 2 * bBorder), (short)(cyDefBtn + 2), SIZE_16x16, ITEM_CLASS_BUTTON, "16px * 16px (tool bar icon)", ITEM_FLAG_SELECTED);
+			AddControl(dwChildStyle | (uint)ButtonStyle.BS_AUTORADIOBUTTON | 0 | 0,                                                                                                                       0,
+				(short)(pt.x + 1 * bBorder), (short)(pt.y + 7 + 3 * cyDefBtn),  (short)(sz.cx - 2 * bBorder), (short)(cyDefBtn + 2), SIZE_24x24, ITEM_CLASS_BUTTON, "24px * 24px", ITEM_FLAG_NONE);
+			AddControl(dwChildStyle | (uint)ButtonStyle.BS_AUTORADIOBUTTON | 0 | 0,                                                                                                                       0,
+				(short)(pt.x + 1 * bBorder), (short)(pt.y + 7 + 4 * cyDefBtn),  (short)(sz.cx - 2 * bBorder), (short)(cyDefBtn + 2), SIZE_32x32, ITEM_CLASS_BUTTON, "32px * 32px", ITEM_FLAG_NONE);
+			AddControl(dwChildStyle | (uint)ButtonStyle.BS_AUTORADIOBUTTON | 0 | 0,                                                                                                                       0,
+				(short)(pt.x + 1 * bBorder), (short)(pt.y + 7 + 5 * cyDefBtn),  (short)(sz.cx - 2 * bBorder), (short)(cyDefBtn + 2), SIZE_48x48, ITEM_CLASS_BUTTON, "48px * 48px", ITEM_FLAG_NONE);
+			AddControl(dwChildStyle | (uint)ButtonStyle.BS_AUTORADIOBUTTON | 0 | 0,                                                                                                                       0,
+				(short)(pt.x + 1 * bBorder), (short)(pt.y + 7 + 6 * cyDefBtn),  45, 16, SIZE_CUST, ITEM_CLASS_BUTTON, CL10n._("DIALOG|AddImage", "Custom", "Icon size group", __FILE__), ITEM_FLAG_NONE);
 			// The width and height edit boxes sit on the same row as the Custom radio button,
 			// which is seventh, at 6 * cyDefBtn.
-			AddControl(idAlloc | (uint)WindowStyles.WS_GROUP | (uint)WindowStyles.WS_TABSTOP | (uint)WindowStyles.WS_BORDER | (uint)EditControlStyles.ES_LEFT, 0,
-				(short)(pt.x + 1 * bBorder + 55), (short)(2 + pt.y + 7 + 6 * cyDefBtn),  20, cyDefBtn, SIZE_WIDTH, 129, "16", 0);
-			AddControl(idAlloc | (uint)WindowStyles.WS_GROUP | 0,   0,
-				(short)(pt.x + 1 * bBorder + 55 + 22), (short)(3 + pt.y + 7 + 6 * cyDefBtn),  15, (short)(cyDefBtn - 2), SIZE_WPX, 130, "px *", 0);
-			AddControl(idAlloc | (uint)WindowStyles.WS_GROUP | (uint)WindowStyles.WS_TABSTOP | (uint)WindowStyles.WS_BORDER | (uint)EditControlStyles.ES_LEFT, 0,
-				(short)(pt.x + 1 * bBorder + 55 + 1 * bBorder + 35), (short)(2 + pt.y + 7 + 6 * cyDefBtn),  20, cyDefBtn, SIZE_HEIGHT, 129, "16", 0);
-			AddControl(idAlloc | (uint)WindowStyles.WS_GROUP | 0,   0,
-				(short)(pt.x + 1 * bBorder + 55 + 1 * bBorder + 57), (short)(3 + pt.y + 7 + 6 * cyDefBtn),  20, (short)(cyDefBtn - 2), SIZE_HPX, 130, "px", 0);
+			AddControl(dwChildStyle | (uint)WindowStyles.WS_GROUP | (uint)WindowStyles.WS_TABSTOP | (uint)WindowStyles.WS_BORDER | (uint)EditControlStyles.ES_LEFT, 0,
+				(short)(pt.x + 1 * bBorder + 55), (short)(2 + pt.y + 7 + 6 * cyDefBtn),  20, cyDefBtn, SIZE_WIDTH, ITEM_CLASS_EDIT, "16", ITEM_FLAG_NONE);
+			AddControl(dwChildStyle | (uint)WindowStyles.WS_GROUP | 0,   0,
+				(short)(pt.x + 1 * bBorder + 55 + 22), (short)(3 + pt.y + 7 + 6 * cyDefBtn),  15, (short)(cyDefBtn - 2), SIZE_WPX, ITEM_CLASS_STATIC, "px *", ITEM_FLAG_NONE);
+			AddControl(dwChildStyle | (uint)WindowStyles.WS_GROUP | (uint)WindowStyles.WS_TABSTOP | (uint)WindowStyles.WS_BORDER | (uint)EditControlStyles.ES_LEFT, 0,
+				(short)(pt.x + 1 * bBorder + 55 + 1 * bBorder + 35), (short)(2 + pt.y + 7 + 6 * cyDefBtn),  20, cyDefBtn, SIZE_HEIGHT, ITEM_CLASS_EDIT, "16", ITEM_FLAG_NONE);
+			AddControl(dwChildStyle | (uint)WindowStyles.WS_GROUP | 0,   0,
+				(short)(pt.x + 1 * bBorder + 55 + 1 * bBorder + 57), (short)(3 + pt.y + 7 + 6 * cyDefBtn),  20, (short)(cyDefBtn - 2), SIZE_HPX, ITEM_CLASS_STATIC, "px", ITEM_FLAG_NONE);
 
 			// ====
 
@@ -215,14 +211,14 @@ namespace TalriVik
 
 			// The depth group takes the width left over after the size group and three borders.
 			// Example: with cx 250 that is 250 - 144 - 15 = 91.
-			sz = new OgwwWrapper.SIZES((short)(sizesDialogInitalSize.cx - sz.cx - 3 * bBorder), sz.cy);
+			sz = new OgwwWrapper.SIZES((short)(sizesDialogInitialSize.cx - sz.cx - 3 * bBorder), sz.cy);
 
-			AddControl(idAlloc | (uint)WindowStyles.WS_GROUP | (uint)ButtonStyle.BS_GROUPBOX, 0,
-				(short)(pt.x), (short)(pt.y),  (short)(sz.cx), (short)(sz.cy), DEPTH_GROUP, 128, CL10n._("DIALOG|AddImage", "Color depth", "Color depth group", __FILE__), 0);
-			AddControl(idAlloc | (uint)ButtonStyle.BS_AUTORADIOBUTTON | 0 | (uint)WindowStyles.WS_TABSTOP | (uint)WindowStyles.WS_DISABLED, 0,
-				(short)(pt.x + 1 * bBorder), (short)(pt.y + 7),  (short)(sz.cx - 2 * bBorder), 16, DEPTH_016, 128, "16", 1);
-			AddControl(idAlloc | (uint)ButtonStyle.BS_AUTORADIOBUTTON | 0 | 0 | (uint)WindowStyles.WS_DISABLED                                                                                                          , 0,
-				(short)(pt.x + 1 * bBorder), (short)(pt.y + 7 + 1 * cyDefBtn),  (short)(sz.cx - 2 * bBorder), 16, DEPTH_256, 128, "256", 0);
+			AddControl(dwChildStyle | (uint)WindowStyles.WS_GROUP | (uint)ButtonStyle.BS_GROUPBOX, 0,
+				pt.x, pt.y,  sz.cx, sz.cy, DEPTH_GROUP, ITEM_CLASS_BUTTON, CL10n._("DIALOG|AddImage", "Color depth", "Color depth group", __FILE__), ITEM_FLAG_NONE);
+			AddControl(dwChildStyle | (uint)ButtonStyle.BS_AUTORADIOBUTTON | 0 | (uint)WindowStyles.WS_TABSTOP | (uint)WindowStyles.WS_DISABLED, 0,
+				(short)(pt.x + 1 * bBorder), (short)(pt.y + 7),  (short)(sz.cx - 2 * bBorder), 16, DEPTH_016, ITEM_CLASS_BUTTON, "16", ITEM_FLAG_SELECTED);
+			AddControl(dwChildStyle | (uint)ButtonStyle.BS_AUTORADIOBUTTON | 0 | 0 | (uint)WindowStyles.WS_DISABLED                                                                                                          , 0,
+				(short)(pt.x + 1 * bBorder), (short)(pt.y + 7 + 1 * cyDefBtn),  (short)(sz.cx - 2 * bBorder), 16, DEPTH_256, ITEM_CLASS_BUTTON, "256", ITEM_FLAG_NONE);
 		}
 
 
@@ -233,20 +229,19 @@ namespace TalriVik
 		/// </summary>
 		private int OnDestroy(IntPtr hDlg, uint wParam, int lParam)
 		{
-			_wSelectedSizeRadioButton = (ushort)(0);
+			_wSelectedSizeRadioButton = 0;
 
 			IntPtr hCtrl = IntPtr.Zero;
 
 			// If no button in 101..107 reports checked, _wSelectedSizeRadioButton stays 0 and the
 			// else branch below falls back to the custom size.
-			for (ushort wId = SIZE_08x08; wId <= (ushort)SIZE_CUST; wId++)
+			for (ushort wId = SIZE_08x08; wId <= SIZE_CUST; wId++)
 			{
 				hCtrl = Win32.GetDlgItem(hDlg, wId);
 
 				if ((hCtrl != IntPtr.Zero) && (Win32.IsWindow(hCtrl) == Win32.TRUE))
 				{
-					// Bit 0 of the BM_GETSTATE result is BST_CHECKED.
-					if ((Win32.SendMessage(hCtrl, WindowMessages.BM_GETSTATE, 0, 0) & 1) == 1)
+					if ((Win32.SendMessage(hCtrl, WindowMessages.BM_GETSTATE, 0, 0) & (int)ButtonState.BST_CHECKED) == (int)ButtonState.BST_CHECKED)
 					{
 						_wSelectedSizeRadioButton = wId;
 						break;
@@ -261,7 +256,7 @@ namespace TalriVik
 			uint x = Win32.GetDlgItemInt(hDlg, SIZE_WIDTH,  ref pbSuccX, Win32.FALSE);
 
 			if (pbSuccX != Win32.TRUE)
-				x = (uint)(16);
+				x = 16;
 
 
 			int pbSuccY = Win32.TRUE;
@@ -269,7 +264,7 @@ namespace TalriVik
 			uint y = Win32.GetDlgItemInt(hDlg, SIZE_HEIGHT, ref pbSuccY, Win32.FALSE);
 
 			if (pbSuccY != Win32.TRUE)
-				y = (uint)(16);
+				y = 16;
 
 
 			_sizeTypedCustomImageSize = new OgwwWrapper.SIZE((int)x, (int)y);
@@ -304,16 +299,16 @@ namespace TalriVik
 				_sizeSelectedNewImageSize = GetCustomSize();
 			}
 
-			_wSelectedImageDepth = (ushort)(16);
+			_wSelectedImageDepth = 16;
 
 			// Depth defaults to 16 and becomes 256 only when the 256 button reports checked.
 			hCtrl = Win32.GetDlgItem(hDlg, DEPTH_256);
 
 			if ((hCtrl != IntPtr.Zero) && (Win32.IsWindow(hCtrl) == Win32.TRUE))
 			{
-				if ((Win32.SendMessage(hCtrl, WindowMessages.BM_GETSTATE, 0, 0) & 1) == 1)
+				if ((Win32.SendMessage(hCtrl, WindowMessages.BM_GETSTATE, 0, 0) & (int)ButtonState.BST_CHECKED) == (int)ButtonState.BST_CHECKED)
 				{
-					_wSelectedImageDepth = (ushort)(256);
+					_wSelectedImageDepth = 256;
 				}
 			}
 
@@ -324,7 +319,7 @@ namespace TalriVik
 
 		public ushort GetColorDepth()
 		{
-			return (ushort)(_wSelectedImageDepth);
+			return _wSelectedImageDepth;
 		}
 
 
@@ -338,7 +333,7 @@ namespace TalriVik
 
 		public ushort GetSelectedSizeRadioButton()
 		{
-			return (ushort)(_wSelectedSizeRadioButton);
+			return _wSelectedSizeRadioButton;
 		}
 
 

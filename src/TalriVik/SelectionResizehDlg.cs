@@ -11,10 +11,10 @@ namespace TalriVik
 	/// </summary>
 	public class SelectionResizehDlg : OgwwWrapper.Dialog
 	{
-		public const ushort SCALE_GROUP = (ushort)100;
-		public const ushort SCALE_VALUE = (ushort)101;
-		public const ushort SCALE_PERC  = (ushort)102;
-		public const ushort SCALE_ERROR = (ushort)103;
+		public const ushort SCALE_GROUP = 100;
+		public const ushort SCALE_VALUE = 101;
+		public const ushort SCALE_PERC  = 102;
+		public const ushort SCALE_ERROR = 103;
 
 		private static byte[] __FILE__ = { (byte)'R', (byte)'e', (byte)'s', (byte)'i', (byte)'z', (byte)'e', (byte)'D', (byte)'i', (byte)'a', (byte)'l', (byte)'o', (byte)'g', (byte)'\0' };
 
@@ -28,7 +28,7 @@ namespace TalriVik
 		/// Static because the static text procedure reads it while painting. The edit control sets
 		/// it.
 		/// </summary>
-		public static bool _bVauleInvalid;
+		public static bool _bValueInvalid;
 		/// <summary>
 		/// Original window procedures saved during WM_INITDIALOG. Every message is forwarded to
 		/// them before the extra handling runs.
@@ -44,9 +44,7 @@ namespace TalriVik
 			{
 				IntPtr lpDlgImp = ConstructDialogImp(hWndParent, wszDialogTitle, sizesInitialSize, crBgColor);
 
-				SelectionResizehDlg oDlgNew = new SelectionResizehDlg(lpDlgImp, true);
-
-				return oDlgNew;
+				return new SelectionResizehDlg(lpDlgImp, true);
 			}
 			catch (Exception e)
 			{
@@ -101,7 +99,7 @@ namespace TalriVik
 					if (GetSingleton() != null)
 						GetSingleton().OnDestroy(hDlg, wParam, lParam);
 
-					return (int)Win32.TRUE;
+					return Win32.TRUE;
 				}
 				case (uint)WindowMessages.WM_INITDIALOG:
 				{
@@ -118,11 +116,11 @@ namespace TalriVik
 					if (hCtrl != IntPtr.Zero)
 						_lpfnOriginTextWindowProc = (IntPtr)Win32.SetWindowLongByProc(hCtrl, -4, new OgwwWrapper.Win32.WNDPROC(StaticTextControlProcReplacement));
 
-					return (int)Win32.TRUE;
+					return Win32.TRUE;
 				}
 			}
 
-			return (int)Win32.TRUE;
+			return Win32.TRUE;
 		}
 
 
@@ -162,33 +160,33 @@ namespace TalriVik
 			short bBorder = 5;
 			short cyDefBtn = 14;
 
-			OgwwWrapper.SIZES sizesDialogInitalSize = GetInitialSize();
+			OgwwWrapper.SIZES sizesDialogInitialSize = GetInitialSize();
 
 			// ====
 
 			OgwwWrapper.POINTS pt = new OgwwWrapper.POINTS(bBorder, bBorder);
 
-			OgwwWrapper.SIZES sz = new OgwwWrapper.SIZES((short)(sizesDialogInitalSize.cx - 2 * bBorder), (short)(sizesDialogInitalSize.cy - 3 * bBorder - cyDefBtn));
+			OgwwWrapper.SIZES sz = new OgwwWrapper.SIZES((short)(sizesDialogInitialSize.cx - 2 * bBorder), (short)(sizesDialogInitialSize.cy - 3 * bBorder - cyDefBtn));
 
-			uint idAlloc = (uint)WindowStyles.WS_CHILD | (uint)WindowStyles.WS_VISIBLE;
+			uint dwChildStyle = (uint)WindowStyles.WS_CHILD | (uint)WindowStyles.WS_VISIBLE;
 
-			AddControl(idAlloc | (uint)ButtonStyle.BS_PUSHBUTTON |                                             (uint)WindowStyles.WS_TABSTOP, (uint)WindowStyles_Ex.WS_EX_LEFT,
-				(short)(sizesDialogInitalSize.cx - 1 * bBorder - 50), (short)(sizesDialogInitalSize.cy - cyDefBtn - 1 * bBorder),  50, cyDefBtn, 2, 128, CL10n._("DIALOG|ResizeSelection", "&Cancel", "Button", __FILE__), 0);
-			AddControl(idAlloc | (uint)ButtonStyle.BS_DEFPUSHBUTTON |                                          (uint)WindowStyles.WS_TABSTOP, (uint)WindowStyles_Ex.WS_EX_LEFT,
-				(short)(sizesDialogInitalSize.cx - 2 * bBorder - 50 - 50), (short)(sizesDialogInitalSize.cy - cyDefBtn - 1 * bBorder),  50, cyDefBtn, 1, 128, CL10n._("DIALOG|ResizeSelection", "&OK", "Button", __FILE__), 0);
-			AddControl(idAlloc | (uint)ButtonStyle.BS_PUSHBUTTON |                                                          (uint)WindowStyles.WS_TABSTOP, (uint)WindowStyles_Ex.WS_EX_LEFT,
-				(short)(1 * bBorder), (short)(sizesDialogInitalSize.cy - cyDefBtn - 1 * bBorder),  50, cyDefBtn, 9, 128, CL10n._("DIALOG|ResizeSelection", "&Help", "Button", __FILE__), 0);
+			AddControl(dwChildStyle | (uint)ButtonStyle.BS_PUSHBUTTON |                                             (uint)WindowStyles.WS_TABSTOP, (uint)WindowStyles_Ex.WS_EX_LEFT,
+				(short)(sizesDialogInitialSize.cx - 1 * bBorder - 50), (short)(sizesDialogInitialSize.cy - cyDefBtn - 1 * bBorder),  50, cyDefBtn, (ushort)MessageBoxFlags.IDCANCEL, ITEM_CLASS_BUTTON, CL10n._("DIALOG|ResizeSelection", "&Cancel", "Button", __FILE__), ITEM_FLAG_NONE);
+			AddControl(dwChildStyle | (uint)ButtonStyle.BS_DEFPUSHBUTTON |                                          (uint)WindowStyles.WS_TABSTOP, (uint)WindowStyles_Ex.WS_EX_LEFT,
+				(short)(sizesDialogInitialSize.cx - 2 * bBorder - 50 - 50), (short)(sizesDialogInitialSize.cy - cyDefBtn - 1 * bBorder),  50, cyDefBtn, (ushort)MessageBoxFlags.IDOK, ITEM_CLASS_BUTTON, CL10n._("DIALOG|ResizeSelection", "&OK", "Button", __FILE__), ITEM_FLAG_NONE);
+			AddControl(dwChildStyle | (uint)ButtonStyle.BS_PUSHBUTTON |                                                          (uint)WindowStyles.WS_TABSTOP, (uint)WindowStyles_Ex.WS_EX_LEFT,
+				(short)(1 * bBorder), (short)(sizesDialogInitialSize.cy - cyDefBtn - 1 * bBorder),  50, cyDefBtn, (ushort)MessageBoxFlags.IDHELP, ITEM_CLASS_BUTTON, CL10n._("DIALOG|ResizeSelection", "&Help", "Button", __FILE__), ITEM_FLAG_NONE);
 
 			// ====
 
-			AddControl(idAlloc | (uint)ButtonStyle.BS_GROUPBOX | 0 | (uint)WindowStyles.WS_GROUP, 0,
-				(short)(pt.x), (short)(pt.y),  (short)(sz.cx), (short)(sz.cy), SCALE_GROUP, 128, CL10n._("DIALOG|ResizeSelection", "Scale", "Scale group", __FILE__), 0);
-			AddControl(idAlloc | (uint)WindowStyles.WS_GROUP | (uint)WindowStyles.WS_TABSTOP | (uint)WindowStyles.WS_BORDER | (uint)EditControlStyles.ES_LEFT, 0,
-				(short)(pt.x + sz.cx - 2 * bBorder - 75), (short)(pt.y + 14),  50, cyDefBtn, SCALE_VALUE, 129, "100", 0);
-			AddControl(idAlloc | (uint)WindowStyles.WS_GROUP | 0,  0,
-				(short)(pt.x + sz.cx - 1 * bBorder - 25), (short)(pt.y + 16),  25, cyDefBtn, SCALE_PERC, 130, "%", 0);
-			AddControl(idAlloc | (uint)WindowStyles.WS_GROUP | 0,  0,
-				(short)(pt.x + 1 * bBorder), (short)(pt.y + 32),  (short)(sz.cx - 2 * bBorder), cyDefBtn, SCALE_ERROR, 130, CL10n._("DIALOG|ResizeSelection", "Only integer numbers between 1...999 are valid.", "Scale group", __FILE__), 0);
+			AddControl(dwChildStyle | (uint)ButtonStyle.BS_GROUPBOX | 0 | (uint)WindowStyles.WS_GROUP, 0,
+				pt.x, pt.y,  sz.cx, sz.cy, SCALE_GROUP, ITEM_CLASS_BUTTON, CL10n._("DIALOG|ResizeSelection", "Scale", "Scale group", __FILE__), ITEM_FLAG_NONE);
+			AddControl(dwChildStyle | (uint)WindowStyles.WS_GROUP | (uint)WindowStyles.WS_TABSTOP | (uint)WindowStyles.WS_BORDER | (uint)EditControlStyles.ES_LEFT, 0,
+				(short)(pt.x + sz.cx - 2 * bBorder - 75), (short)(pt.y + 14),  50, cyDefBtn, SCALE_VALUE, ITEM_CLASS_EDIT, "100", ITEM_FLAG_NONE);
+			AddControl(dwChildStyle | (uint)WindowStyles.WS_GROUP | 0,  0,
+				(short)(pt.x + sz.cx - 1 * bBorder - 25), (short)(pt.y + 16),  25, cyDefBtn, SCALE_PERC, ITEM_CLASS_STATIC, "%", ITEM_FLAG_NONE);
+			AddControl(dwChildStyle | (uint)WindowStyles.WS_GROUP | 0,  0,
+				(short)(pt.x + 1 * bBorder), (short)(pt.y + 32),  (short)(sz.cx - 2 * bBorder), cyDefBtn, SCALE_ERROR, ITEM_CLASS_STATIC, CL10n._("DIALOG|ResizeSelection", "Only integer numbers between 1...999 are valid.", "Scale group", __FILE__), ITEM_FLAG_NONE);
 		}
 
 
@@ -262,8 +260,8 @@ namespace TalriVik
 						bFixedValue = true;
 						uiSelectionAlarmIndex = 0;
 						uiSelectionEndsFix = 1;
-						wszText[0] = (ushort)'1';
-						wszText[1] = (ushort)'\0';
+						wszText[0] = '1';
+						wszText[1] = '\0';
 					}
 
 					int iScale;
@@ -297,11 +295,11 @@ namespace TalriVik
 								iSelEndsLast--;
 						}
 
-						OgwwWrapper.Win32.SendMessage(hEdit, OgwwWrapper.WindowMessages.EM_SETSEL, (uint)(uiSelStartLast + uiSelectionEndsFix), iSelEndsLast + (int)uiSelectionEndsFix);
+						OgwwWrapper.Win32.SendMessage(hEdit, OgwwWrapper.WindowMessages.EM_SETSEL, uiSelStartLast + uiSelectionEndsFix, iSelEndsLast + (int)uiSelectionEndsFix);
 
 						// Marks the value invalid and invalidates the hint label, so its next
 						// WM_PAINT draws the red underline.
-						_bVauleInvalid = true;
+						_bValueInvalid = true;
 
 						IntPtr hText = OgwwWrapper.Win32.GetDlgItem(OgwwWrapper.Win32.GetParent(hEdit), SCALE_ERROR);
 
@@ -312,7 +310,7 @@ namespace TalriVik
 					{
 						// Clears the flag and repaints the label, which removes the underline
 						// again.
-						_bVauleInvalid = false;
+						_bValueInvalid = false;
 
 						IntPtr hText = OgwwWrapper.Win32.GetDlgItem(OgwwWrapper.Win32.GetParent(hEdit), SCALE_ERROR);
 
@@ -346,7 +344,7 @@ namespace TalriVik
 			{
 				case (uint)OgwwWrapper.WindowMessages.WM_PAINT:
 				{
-					if (_bVauleInvalid)
+					if (_bValueInvalid)
 					{
 						OgwwWrapper.RECT rcClientArea;
 
@@ -384,7 +382,7 @@ namespace TalriVik
 
 		public ushort GetScale()
 		{
-			return (ushort)(_wScale);
+			return _wScale;
 		}
 
 
