@@ -77,12 +77,12 @@ namespace TalriVik
 
         public int GetActiveImageHeight()
         {
-            IntPtr iImage = GetImage(_wActiveImage);
+            IntPtr pIconImageEx = GetImage(_wActiveImage);
 
             // Copies the native struct into a managed value; the zero image pointer from an
             // invalid index would fail here.
-            OgwwWrapper.ICONIMAGEEX oImage = (OgwwWrapper.ICONIMAGEEX)Marshal.PtrToStructure(iImage, typeof(OgwwWrapper.ICONIMAGEEX));
-            iImage = System.IntPtr.Zero;
+            OgwwWrapper.ICONIMAGEEX oImage = (OgwwWrapper.ICONIMAGEEX)Marshal.PtrToStructure(pIconImageEx, typeof(OgwwWrapper.ICONIMAGEEX));
+            pIconImageEx = System.IntPtr.Zero;
 
             // Taken straight from the header; icon DIB headers often hold the doubled height of
             // color plus mask.
@@ -98,10 +98,10 @@ namespace TalriVik
 
         public int GetActiveImageWidth()
         {
-            IntPtr iImage = GetImage(_wActiveImage);
+            IntPtr pIconImageEx = GetImage(_wActiveImage);
 
-            OgwwWrapper.ICONIMAGEEX oImage = (OgwwWrapper.ICONIMAGEEX)Marshal.PtrToStructure(iImage, typeof(OgwwWrapper.ICONIMAGEEX));
-            iImage = System.IntPtr.Zero;
+            OgwwWrapper.ICONIMAGEEX oImage = (OgwwWrapper.ICONIMAGEEX)Marshal.PtrToStructure(pIconImageEx, typeof(OgwwWrapper.ICONIMAGEEX));
+            pIconImageEx = System.IntPtr.Zero;
 
             return oImage.iiHeader.biWidth;
         }

@@ -1028,7 +1028,7 @@ namespace TalriVik
         /// </summary>
         void ApplyUpdatedIconImage(IntPtr hWnd, bool bImagesChanged, bool bColorCountChanged)
         {
-            IntPtr hImage = IntPtr.Zero;
+            IntPtr pIconImageEx = IntPtr.Zero;
 
             //- Re-create the icon image controls if the images have changed.
             {{
@@ -1069,11 +1069,11 @@ namespace TalriVik
             }
             {{
                 // The image pointer is only handed on and then forgotten here; the icon keeps it.
-                hImage = _oUniqueCurrentIcon.GetImage(_oUniqueCurrentIcon.GetActiveImageIndex());
-                if (hImage != IntPtr.Zero)
+                pIconImageEx = _oUniqueCurrentIcon.GetImage(_oUniqueCurrentIcon.GetActiveImageIndex());
+                if (pIconImageEx != IntPtr.Zero)
                 {
-                    _oWeakPixelEdit.SetIconImage(hImage);
-                    hImage = IntPtr.Zero;
+                    _oWeakPixelEdit.SetIconImage(pIconImageEx);
+                    pIconImageEx = IntPtr.Zero;
                 }
             }}
             if (bColorCountChanged)
@@ -1148,13 +1148,13 @@ namespace TalriVik
                 //-
                 for (ushort i = 0; i < _oUniqueCurrentIcon.GetImageCount(); i ++)
                 {
-                    IntPtr hIconData = _oUniqueCurrentIcon.GetImage(i);
+                    IntPtr pIconImageEx = _oUniqueCurrentIcon.GetImage(i);
 
-                    if (hIconData == IntPtr.Zero)
+                    if (pIconImageEx == IntPtr.Zero)
                     {
                         continue;
                     }
-                    ICONIMAGEEX oIconImage = (ICONIMAGEEX)Marshal.PtrToStructure(hIconData, typeof(ICONIMAGEEX));
+                    ICONIMAGEEX oIconImage = (ICONIMAGEEX)Marshal.PtrToStructure(pIconImageEx, typeof(ICONIMAGEEX));
 
                     if (OgwwWrapper.Icon.IsEmptyIconImage(oIconImage))
                     {
@@ -1201,7 +1201,7 @@ namespace TalriVik
 
                     oWeakButtonOwnerdraw.SetText(sText);
 
-                    IntPtr  hIcon = OgwwWrapper.Icon.CreateDDBIconFromImage(hIconData, true);
+                    IntPtr  hIcon = OgwwWrapper.Icon.CreateDDBIconFromImage(pIconImageEx, true);
                     if (hIcon != IntPtr.Zero)
                     {
                         oWeakButtonOwnerdraw.SetIcon(hIcon, false);
@@ -1209,7 +1209,7 @@ namespace TalriVik
                     aWeakImageButtonArray[i] = oWeakButtonOwnerdraw.GetWeakImp();
                     oWeakButtonOwnerdraw.Dispose();
                     oWeakButtonOwnerdraw = null;
-                    hIconData = IntPtr.Zero;
+                    pIconImageEx = IntPtr.Zero;
                 }
 
                 //- Upgrade cell lazily, AFER COLLECTING WEAK IMAGE BUTTON REFERENCES.
@@ -1253,8 +1253,7 @@ namespace TalriVik
             _oWeakPixelEdit.SetIconImage(_oUniqueCurrentIcon.GetImage(
                 _oUniqueCurrentIcon.GetActiveImageIndex()));
 
-            string filePath = _oUniqueCurrentIcon.GetFilePath();
-            CMainFrame_SetFileNameToWindowTitleForHWnd(hWnd, filePath);
+            CMainFrame_SetFileNameToWindowTitleForHWnd(hWnd, _oUniqueCurrentIcon.GetFilePath());
         }
 
         /// <summary>
@@ -1583,12 +1582,12 @@ namespace TalriVik
                             // Only replace icon image, because of the lack of DIB functionality
                             // as long ROS Win32k.sys and user.ddl does not calculate the
                             // vertical dimension of various possible values correct =:-(  .
-                            IntPtr hIconData = _oUniqueCurrentIcon.GetImage(
+                            IntPtr pIconImageEx = _oUniqueCurrentIcon.GetImage(
                                                  _oUniqueCurrentIcon.GetActiveImageIndex());
-                            if (hIconData != IntPtr.Zero)
+                            if (pIconImageEx != IntPtr.Zero)
                             {
                                 ICONIMAGEEX oIconImage = (ICONIMAGEEX)Marshal.PtrToStructure(
-                                                             hIconData, typeof(ICONIMAGEEX));
+                                                             pIconImageEx, typeof(ICONIMAGEEX));
                                 // The clipboard bitmap is converted to the active image's bit
                                 // depth and size.
                                 IntPtr hBitmap = Bitmap.FromClipBoard(
@@ -1620,7 +1619,7 @@ namespace TalriVik
                                         }
                                     }
                                 }
-                                hIconData = IntPtr.Zero;
+                                pIconImageEx = IntPtr.Zero;
                             }
                         }
                     }
